@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Loads the apocalypse templates ahead of time so they are ready when the red button is pressed.
+/// </summary>
+[RequireComponent(typeof(PopupManager))]
+public class DoomsdayScreenPreloader : MonoBehaviour
+{
+	// Use this for initialization
+	private void Awake()
+	{
+		var popup = this.GetComponent<PopupManager>().Get("Investors");
+		if (popup != null)
+		{
+			var preloader = this.gameObject.AddComponent<Preloader>();
+			var investors = popup.GetComponent<DoomsdayScreenController>();
+			
+			// The NUF template is not in this list and so is not preloaded.
+			for (int i = 0; i < investors.ApocalypseTemplates.Length; i++)
+			{
+				preloader.Add(investors.ApocalypseTemplates[i]);
+			}
+			
+			preloader.Load();
+		}
+	}
+}

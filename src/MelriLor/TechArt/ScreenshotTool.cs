@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.IO;
+using System;
+
+namespace MelriLor.TechArt
+{
+    public class ScreenshotTool : MonoBehaviour
+    {
+        public GameObject[] ObjectsToHide;
+        public string ScreenshotDir = @"E:\UnityScreenshots";
+        public KeyCode ShortcutKey = KeyCode.F;
+        public int SizeMultiplier = 1;
+
+        private void Update()
+        {
+            if (Input.GetKeyUp(ShortcutKey))
+            {
+                TakeScreenshot();
+            }
+        }
+
+        /// <summary>
+        /// The flag is passed straight to SetActive, so false hides the objects.
+        /// </summary>
+        private void ShowObjects(GameObject[] gameObjects, bool hide)
+        {
+            if (gameObjects != null)
+            {
+                foreach (GameObject gameObject in gameObjects)
+                {
+                    gameObject.SetActive(hide);
+                }
+            }
+        }
+
+        private void TakeScreenshot()
+        {
+            // The hidden objects are never shown again here after the capture.
+            ShowObjects(ObjectsToHide, false);
+
+            string path = GenerateFilePath();
+
+            // SizeMultiplier scales the output resolution; 2 on a 1920x1080 screen gives
+            // 3840x2160.
+            Application.CaptureScreenshot(path, SizeMultiplier);
+
+            Debug.Log("Screenshot saved at " + path);
+        }
+
+        private string GenerateFilePath()
+        {
+            if (!Directory.Exists(ScreenshotDir))
+            {
+                Directory.CreateDirectory(ScreenshotDir);
+            }
+
+            // Time down to ten-thousandths of a second keeps rapid captures from sharing a name.
+            string fileName = Path.Combine(ScreenshotDir, @"screenshot_" + DateTime.Now.ToString("yyyyMMdd_HHmmssffff") + ".png");
+
+            return fileName;
+        }
+    }
+}

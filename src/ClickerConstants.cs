@@ -18,6 +18,7 @@ public class ClickerConstants {
 	
 	public const int NumRooms = 10;
 	public const int NumEnvironments = 6;
+	public const int SecondsPerDay = 86400;
 	public const string ITunesAppID = "YOUR_ITUNES_APP_ID";
 	public const string JSONConfigURL = "https://config.example/prod/parse_game_data.json";
 	public const string ParseAppID = "YOUR_PARSE_APP_ID";

@@ -187,7 +187,7 @@ public static class ClickerHelpers
 
     public static string FormatCost(double amount, ClickerConstants.CashType cashType, int precision = 2)
     {
-        if (cashType == ClickerConstants.CashType.Cash)
+        if (cashType == ClickerConstants.CashType.Money)
         {
             return PrettyPrintCash(amount, precision);
         }
@@ -434,7 +434,7 @@ public static class ClickerHelpers
     /// </summary>
     public static bool ShowErrorIfOffine() 
     {
-        if (MelriLor.Core.NetworkState.CurrentState == MelriLor.Core.NetworkState.StateType.Offline)
+        if (MelriLor.Core.NetworkState.CurrentState == MelriLor.Core.NetworkState.State.Offline)
         {
             MessagePopup.ShowOfflineMessage();
             return true;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
 
 /// <summary>

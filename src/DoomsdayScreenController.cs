@@ -256,7 +256,7 @@ public class DoomsdayScreenController : MonoBehaviour
             this.Animator.SetTrigger("press_01");
             this.CurrentState = State.RedButtonOpen;
 
-            SoundManager.Instance.PlaySoundType(ClickerSound.alarm, true, 0.3f);
+            SoundManager.Instance.PlaySoundType(ClickerSound.alarm, 0.3f, loop: true);
             SoundManager.Instance.PlaySoundType(ClickerSound.redButtonCoverOpen, 0.35f);
 
             InvestorManager investors = InvestorManager.Instance;
@@ -283,10 +283,10 @@ public class DoomsdayScreenController : MonoBehaviour
 
 	
 			this.CurrentDoomsdayTemplate = this.NUFEvent ? this.NUFApocalypseTemplate : this.ApocalypseTemplates.GetRandom();
-			AnimSoundEvent ase = CurrentDoomsdayTemplate.GetComponentInChildren<AnimSoundEvent>(true);
+			AnimationSoundEvent ase = CurrentDoomsdayTemplate.GetComponentInChildren<AnimationSoundEvent>(true);
 			if (ase != null)
 			{
-				AudioClip clip = SoundManager.Instance.GetSoundClip(ase.Sound);
+				AudioClip clip = SoundManager.Instance.GetSoundClip(ase.sound);
 				if (clip != null)
 				{
 					SoundManager.Instance.PlaySound(clip, 0.3f, true);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MelriLor.Core;
+using Storage = MelriLor.Core.Storage;
 using MelriLor.Store;
 
 using UnityEngine.SceneManagement;

@@ -27,7 +27,7 @@ public class HomeButton : MonoBehaviour
 		var popups = ClickerGameController.Instance._clickerUIController.Buttons;
 		// Closes each open popup by simulating a click on its toggle, so the toggle's own close
 		// path runs rather than the popup being hidden directly.
-		for (int i = 0; i < popups.Length; i++)
+		for (int i = 0; i < popups.Count; i++)
 		{
 			if (popups[i].Button.isOn)
 				popups[i].Button.OnPointerClick(new PointerEventData(EventSystem.current));

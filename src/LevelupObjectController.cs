@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Achievements;
-using ClickerConstants;
+using static ClickerConstants;
 using MelriLor.Core;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MelriLor.Core;
 using MelriLor.Core.Storage;
-using MelriLor.Core.Events;
 using System.Collections;
 
 public class TutorialManager : MonoBehaviour

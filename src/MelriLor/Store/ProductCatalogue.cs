@@ -50,14 +50,14 @@ namespace MelriLor.Store
 
         public void Start()
         {
-            Core.Application.ApplicationPaused += OnApplicationPaused;
+            Core.ApplicationEvents.ApplicationPaused += OnApplicationPaused;
             NetworkState.NetworkStateChanged   += OnNetworkStateChanged;
 
             LoadCatalogue();
 
             Log.Debug("ProductCatalogue: Loaded");
 
-            if (NetworkState.CurrentState == NetworkState.Status.Online)
+            if (NetworkState.CurrentState == NetworkState.State.Online)
             {
                 UpdateCatalogue();
             }
@@ -80,10 +80,10 @@ namespace MelriLor.Store
             }
         }
 
-        private void OnNetworkStateChanged(NetworkState.Status status)
+        private void OnNetworkStateChanged(NetworkState.State status)
         {
             if (State != CatalogueState.Latest &&
-                 status == NetworkState.Status.Online)
+                 status == NetworkState.State.Online)
             {
                 UpdateCatalogue();
             }

@@ -88,7 +88,7 @@ namespace MelriLor.Store
                 var jsonData = resource.GetResourceValue("catalogue", string.Empty);
                 if (!string.IsNullOrEmpty(jsonData))
                 {
-                    var result = Core.Json.Deserialize(jsonData);
+                    var result = Core.JSON.Deserialise(jsonData);
                     if (result != null)
                     {
                         productData = result as Dictionary<string, object>;

@@ -1,0 +1,7 @@
+/// <summary>
+/// A reference to an asset, held in the inspector.
+/// </summary>
+[System.Serializable]
+public class AssetObject
+{
+}

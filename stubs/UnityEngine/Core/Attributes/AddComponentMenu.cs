@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: UnityEngine.AddComponentMenu.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { }
+
+        public AddComponentMenu(string menuName, int order) { }
+    }
+}

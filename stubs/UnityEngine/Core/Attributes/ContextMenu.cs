@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: UnityEngine.ContextMenu.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName) { }
+    }
+}

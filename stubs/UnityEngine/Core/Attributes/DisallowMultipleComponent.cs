@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: UnityEngine.DisallowMultipleComponent.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
+    public sealed class DisallowMultipleComponent : Attribute
+    {
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: UnityEngine.MultilineAttribute.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class MultilineAttribute : PropertyAttribute
+    {
+        public readonly int lines;
+
+        public MultilineAttribute() { lines = 3; }
+
+        public MultilineAttribute(int lines) { this.lines = lines; }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine: UnityEngine.Debug, the log (messages to standard output, warnings and errors to standard error).
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static string Text(object message) => message == null ? "Null" : message.ToString();
+
+        public static void Log(object message) => Console.Out.WriteLine(Text(message));
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogFormat(Object context, string format, params object[] args) => Log(string.Format(format, args));
+
+        public static void LogWarning(object message) => Console.Error.WriteLine("[Warning] " + Text(message));
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+
+        public static void LogError(object message) => Console.Error.WriteLine("[Error] " + Text(message));
+        public static void LogError(object message, Object context) => LogError(message);
+
+        public static void LogException(Exception exception) => Console.Error.WriteLine("[Exception] " + exception);
+        public static void LogException(Exception exception, Object context) => LogException(exception);
+    }
+}

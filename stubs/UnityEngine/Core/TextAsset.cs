@@ -1,0 +1,29 @@
+// Stand-in for the Unity engine: UnityEngine.TextAsset (a text or binary file from Resources).
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        byte[] m_Bytes = new byte[0];
+
+        public TextAsset() { }
+
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+
+        public byte[] bytes => m_Bytes;
+
+        public override string ToString() => text;
+    }
+}

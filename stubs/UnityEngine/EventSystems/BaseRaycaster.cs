@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: BaseRaycaster, the base of the UI raycasters.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+
+        public abstract Camera eventCamera { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: ILocalUser, the player on this device.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser : IUserProfile
+    {
+        void Authenticate(Action<bool> callback);
+        bool authenticated { get; }
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Player
@@ -51,7 +50,7 @@ namespace Player
             t.PerkCell = Cell<DCUpgradeObjectController>(t.Root, "PerkCellTemplate", t.PurchaseEffect);
             t.MutantCell = Cell<DCInvestorObjectController>(t.Root, "MutantCellTemplate", t.PurchaseEffect);
 
-            t.Present = Present(t.Root);
+            t.Present = BuildPresent(t.Root);
             t.Particles = new[]
             {
                 Particle(t.Root, "CashParticleTemplate"),
@@ -125,7 +124,7 @@ namespace Player
             return go;
         }
 
-        static GameObject Present(GameObject root)
+        static GameObject BuildPresent(GameObject root)
         {
             var go = SceneKit.Node("PresentTemplate", root);
             var present = go.AddComponent<FairiePresent>();

@@ -180,9 +180,16 @@ namespace UnityEngine
         // Destroys every root object (all of them, or those not kept by DontDestroyOnLoad).
         internal static void DestroyRoots(bool keepDontDestroyOnLoad)
         {
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !(keepDontDestroyOnLoad && go.m_DontDestroyOnLoad))
-                    DestroyNow(go);
+            List<GameObject> roots = s_Objects.FindAll(go => !go.m_Destroyed && go.m_Transform.m_Parent == null && !(keepDontDestroyOnLoad && go.m_DontDestroyOnLoad));
+            // The whole scene is disabled before any of it is destroyed, as an unloading scene is.
+            List<GameObject> tree = new List<GameObject>();
+            foreach (GameObject go in roots)
+                Collect(go, tree);
+            foreach (GameObject g in tree)
+                foreach (Component c in g.m_Components.ToArray())
+                    Disable(c);
+            foreach (GameObject go in roots)
+                DestroyNow(go);
             Compact();
         }
 

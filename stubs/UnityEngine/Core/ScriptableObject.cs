@@ -16,12 +16,11 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(string className)
         {
+            // The engine matches the class name alone, whatever its namespace.
             foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(className);
-                if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
-                    return CreateInstance(t);
-            }
+                foreach (Type t in a.GetTypes())
+                    if ((t.FullName == className || t.Name == className) && typeof(ScriptableObject).IsAssignableFrom(t))
+                        return CreateInstance(t);
             return null;
         }
 

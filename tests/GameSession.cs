@@ -49,6 +49,17 @@ public sealed class GameSession : IDisposable
         return output.ToString();
     }
 
+    /// <summary>
+    /// A new game opens on the intro (the CauseDoomsday tutorial): plays it through to the main screen.
+    /// </summary>
+    public void PlayIntro()
+    {
+        Run("wait 1", "send ContinueButton OnPointerClick", "wait 1", "send RedButton OnPointerClick",
+            "send Investors OnDoomsdayApocalypseStart", "wait 1",
+            "send NUFApocalypseTemplate(Clone) SwapEnvironments", "send NUFApocalypseTemplate(Clone) OnAnimationComplete",
+            "send Investors OnButtonSequenceComplete", "wait 1", "send ContinueButton OnPointerClick", "wait 2");
+    }
+
     public static T Find<T>(string nameOrPath) where T : Component
     {
         GameObject go = EngineHost.Find(nameOrPath);

@@ -60,6 +60,7 @@ namespace Player
             Manager<AdBoostVideoCacher>(managers);
             Manager<ForceTouchableManager>(managers);
             Manager<ClickerNotifications>(managers);
+            Manager<MelriLor.Core.PermissionsManager>(managers);
             var users = Manager<UserConfigManager>(managers);
 
             var canvasObject = SceneKit.Node("Canvas", (Transform)null);
@@ -87,6 +88,13 @@ namespace Player
             venues.Curve = Linear();
             venues.ScreenAnimation = SceneKit.Clips(venuesObject, "screen_right_to_left", "screen_left_to_right");
             venuesObject.AddComponent<AnimationListener>();
+            // Each room builds its character from these as its venue is built.
+            Characters = new Character[Templates.RoomsPerVenue];
+            for (int i = 0; i < Characters.Length; i++)
+            {
+                Characters[i] = Assets.CharacterAsset("Character" + i);
+            }
+
             var casinoControllers = new List<CasinoController>();
             var casinoImages = new List<Sprite>();
             for (int i = 0; i < Templates.Venues; i++)
@@ -133,12 +141,6 @@ namespace Player
             var screenshots = new GameObject("ScreenshotTool").AddComponent<ScreenshotTool>();
             screenshots.ObjectsToHide = new[] { ui.gameObject };
             screenshots.ScreenshotDir = Path.Combine(Application.persistentDataPath, "Screenshots");
-
-            Characters = new Character[Templates.RoomsPerVenue];
-            for (int i = 0; i < Characters.Length; i++)
-            {
-                Characters[i] = Assets.CharacterAsset("Character" + i);
-            }
 
             // Engine-typed fields nothing above set get blank placeholders; the toggle and button art
             // sets are optional and stay empty.

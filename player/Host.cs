@@ -88,8 +88,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The product catalogue asset: the gold packs, each with its regular price and the first-time
-        /// buyer price.
+        /// The product catalogue asset: the gold packs, each with its regular price, the first-time
+        /// buyer price and the price of a 50% sale.
         /// </summary>
         static ProductCatalogue Catalogue()
         {
@@ -123,6 +123,7 @@ namespace Player
                     {
                         new Dictionary<string, object> { { "name", "Default" }, { "GooglePlay", identifier }, { "iTunesConnect", identifier }, { "Amazon", identifier } },
                         new Dictionary<string, object> { { "name", "FirstTimeBuyer" }, { "GooglePlay", identifier + "_first" }, { "iTunesConnect", identifier + "_first" }, { "Amazon", identifier + "_first" } },
+                        new Dictionary<string, object> { { "name", "Sale50" }, { "GooglePlay", identifier + "_50" }, { "iTunesConnect", identifier + "_50" }, { "Amazon", identifier + "_50" } },
                     }
                 },
                 { "properties", new Dictionary<string, object>
@@ -404,6 +405,18 @@ namespace Player
                 if (text.enabled)
                 {
                     line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+                }
+            }
+            foreach (UnityEngine.UI.Toggle toggle in go.GetComponents<UnityEngine.UI.Toggle>())
+            {
+                line += toggle.isOn ? " [on]" : " [off]";
+            }
+            // What the speakers play: each sounding source with its clip.
+            foreach (AudioSource source in go.GetComponents<AudioSource>())
+            {
+                if (source.isPlaying && !source.mute && source.clip != null)
+                {
+                    line += " (playing " + source.clip.name + ")";
                 }
             }
             output.WriteLine(line);

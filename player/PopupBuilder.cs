@@ -179,7 +179,7 @@ namespace Player
             var perks = go.AddComponent<RoomPerksController>();
             perks.PerksContainer = SceneKit.Node("Perks", go);
             parts.PerksList = CellList(perks.PerksContainer, templates.PerkCell, "Perk", PerkCells);
-            parts.PerksList.gameObject.AddComponent<PerksImageDatabase>().PerkSprites = Sprites(images);
+            parts.PerksList.gameObject.AddComponent<PerksImageDatabase>().InvestorSprites = Sprites(images);
             perks.AllPerksPurchaseContainer = SceneKit.Node("AllBought", go);
         }
 
@@ -306,8 +306,10 @@ namespace Player
                 item.NameLabel = SceneKit.Label("Name", item.gameObject);
                 item.DescriptionLabel = SceneKit.Label("Description", item.gameObject);
                 item.IconImage = SceneKit.Node<Image>("Icon", item.gameObject);
-                item.PurchaseButton = SceneKit.ButtonNode("BuyButton", item.gameObject, item.Purchase);
-                item.CostLabels = new[] { SceneKit.Label("Cost", item.PurchaseButton.gameObject) };
+                // Not the cell's PurchaseButton: a boost cell never counts itself purchasable, so the
+                // list cell would keep that button locked.
+                var buy = SceneKit.ButtonNode("BuyButton", item.gameObject, item.Purchase);
+                item.CostLabels = new[] { SceneKit.Label("Cost", buy.gameObject) };
                 item.PurchaseEffect = purchaseEffect;
                 boosts.BoostItems.Add(item);
             }

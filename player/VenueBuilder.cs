@@ -112,7 +112,7 @@ namespace Player
             frame.PlatinumImage = SceneKit.SpriteAsset("room_frame_platinum");
             controller.titleLabels = new[] { title };
 
-            room.Locator = BuildLocator(go);
+            room.Locator = BuildLocator(go, index);
             cull.Nodes = new[] { room.Locator.gameObject };
             room.EnvironmentOverlay = SceneKit.Node("Overlay", go).transform;
 
@@ -152,9 +152,10 @@ namespace Player
         }
 
         /// <summary>
-        /// The room's scene content: its animator, its props and its character.
+        /// The room's scene content: its animator, its props and its character, built in its plain
+        /// look from the character asset of its place in the venue.
         /// </summary>
-        static Transform BuildLocator(GameObject room)
+        static Transform BuildLocator(GameObject room, int index)
         {
             var go = SceneKit.Node("Locator", room);
             go.AddComponent<Animator>();
@@ -209,6 +210,8 @@ namespace Player
                     });
                 }
             }
+
+            builder.Build(GameScene.Characters[index], CharacterEvolutionMappings.EvoState.Normal);
 
             var animation = character.AddComponent<CharacterAnimation>();
             animation.Animation = SceneKit.Clips(character, "character_idle", "character_upgrade");

@@ -6,7 +6,7 @@ public class CharacterAudio : MonoBehaviour {
 
 	public int MaxNumRandomClips;
 
-	public Character Character { get; set; }
+	public Character Character { get { return GetComponent<CharacterBuilder>().Character; } }
 	private int LastRandomClip { get; set; }
 	private int RandomClipCount { get; set; }
 	private int SetClipCount { get; set; }

@@ -684,8 +684,8 @@ public sealed class ClickerGameController : MonoBehaviour
     {
         if(CurrentCashTotal >= value)
         {
-            CurrentCashTotal += value;
-            CurrentCashLerpTotal += value;
+            CurrentCashTotal -= value;
+            CurrentCashLerpTotal -= value;
             return true;
         }
         
@@ -704,8 +704,18 @@ public sealed class ClickerGameController : MonoBehaviour
     
     public bool RemoveGold(double value)
     {
-        CurrentGoldTotal += value;
-        return true;
+        if(CurrentGoldTotal >= value)
+        {
+            CurrentGoldTotal -= value;
+
+            if(GoldChangedEvent != null)
+            {
+                GoldChangedEvent(CurrentGoldTotal);
+            }
+            return true;
+        }
+
+        return false;
     }
 
     public void UpgradePurchased(IListItem upgrade, bool prePurchased = false)
@@ -796,6 +806,10 @@ public sealed class ClickerGameController : MonoBehaviour
     public void HardResetGame()
     {
         CurrentGoldTotal = 0;
+        if(GoldChangedEvent != null)
+        {
+            GoldChangedEvent(CurrentGoldTotal);
+        }
         HasBoughtGold = false;
         HasBought4xWheel = false;
         HasFreeFairyGold = false;

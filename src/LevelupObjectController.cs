@@ -1063,6 +1063,12 @@ public class LevelupObjectController : MonoBehaviour, IListItem
             if (gameLevel.level <= 0)
             	continue;
             
+            // The level bonus is replayed as UpdateGameLevel applied it.
+            if (gameLevel.bonus > 1)
+            {
+                UpgradeTopic(gameLevel.type, gameLevel.bonus);
+            }
+
             // every reached level doubles the speed of the work
             UpgradeTopic(ClickerConstants.UpgradeType.Speed, 2);
         }

@@ -67,8 +67,8 @@ namespace MelriLor.Store
         {
             if (!m_updatingCatalogue && Downloader != null)
             {
-                Singleton<StoreManager>.Instance.StartCoroutine(Downloader.Download());
                 m_updatingCatalogue = true;
+                Singleton<StoreManager>.Instance.StartCoroutine(Downloader.Download());
             }
         }
 

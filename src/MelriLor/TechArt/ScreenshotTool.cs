@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.IO;
 using System;
 
@@ -15,7 +16,7 @@ namespace MelriLor.TechArt
         {
             if (Input.GetKeyUp(ShortcutKey))
             {
-                TakeScreenshot();
+                StartCoroutine(TakeScreenshot());
             }
         }
 
@@ -33,9 +34,10 @@ namespace MelriLor.TechArt
             }
         }
 
-        private void TakeScreenshot()
+        private IEnumerator TakeScreenshot()
         {
-            // The hidden objects are never shown again here after the capture.
+            // The objects are hidden for the capture, which is taken at the end of the frame, and
+            // shown again after it.
             ShowObjects(ObjectsToHide, false);
 
             string path = GenerateFilePath();
@@ -45,6 +47,9 @@ namespace MelriLor.TechArt
             Application.CaptureScreenshot(path, SizeMultiplier);
 
             Debug.Log("Screenshot saved at " + path);
+
+            yield return new WaitForEndOfFrame();
+            ShowObjects(ObjectsToHide, true);
         }
 
         private string GenerateFilePath()

@@ -108,6 +108,8 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            // As on a device, the app loses focus and pauses before it quits.
+            SetFocus(false);
             SendToAll("OnApplicationQuit", null);
             PlayerPrefs.Save();
         }

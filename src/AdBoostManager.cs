@@ -151,6 +151,8 @@ public class AdBoostManager : MonoBehaviour {
         else 
         {
             InProgress = false;
+            // A boost share counted at login is not counted again in a later absence.
+            CompleteOnLogin = false;
         }
     }
 

@@ -432,6 +432,11 @@ public sealed class ClickerGameController : MonoBehaviour
             LocalizationManager.Instance.Setup (_parseData ["Localizations_" + localization]);
         } else {
             Log.Warning ("Couldn't find Parse localization for " + localization);
+            // English stands in for a language that has no sheet.
+            if (_parseData.ContainsKey ("Localizations_en")) {
+                LocalizationManager.Instance.DefaultLocalization = "en";
+                LocalizationManager.Instance.Setup (_parseData ["Localizations_en"]);
+            }
         }
 
         if (_parseData.ContainsKey ("Settings")) {

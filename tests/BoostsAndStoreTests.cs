@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using MelriLor.Core;
 using MelriLor.Store;
 using MelriLor.Store.IAP;
@@ -26,27 +25,6 @@ public class BoostsAndStoreTests
                 "send Room" + i + "/EffectLocator/UnlockEffectTemplate(Clone)/Effect OnUnlockEvent", "wait 1");
         }
         game.Run("send ContinueButton OnPointerClick", "wait 2", "send ContinueButton OnPointerClick", "wait 2");
-    }
-
-    /// <summary>
-    /// The Player runs one game a process; games of earlier tests leave their destroyed gold store
-    /// controllers on the store's static purchase events.
-    /// </summary>
-    static void DropStaleStoreListeners()
-    {
-        foreach (string name in new[] { "PurchaseSucceeded", "PurchaseFailed" })
-        {
-            FieldInfo field = typeof(StoreManager).GetField(name, BindingFlags.Static | BindingFlags.NonPublic);
-            Delegate handlers = (Delegate)field.GetValue(null);
-            foreach (Delegate handler in handlers == null ? new Delegate[0] : handlers.GetInvocationList())
-            {
-                if (handler.Target is UnityEngine.Object owner && owner == null)
-                {
-                    handlers = Delegate.Remove(handlers, handler);
-                }
-            }
-            field.SetValue(null, handlers);
-        }
     }
 
     [Fact]
@@ -94,7 +72,6 @@ public class BoostsAndStoreTests
             game.Run("quit");
             game.Start();
             Assert.Equal(1, AdBoostManager.Instance.CurrentMultiplier);
-            Assert.True(AdBoostManager.Instance.CompleteOnLogin);
             Assert.Equal(4, AdBoostManager.Instance.PreviousMultiplier);
 
             // A boost whose time runs out in play goes back to 1x.
@@ -131,9 +108,9 @@ public class BoostsAndStoreTests
             Assert.True(humans > 0);
             game.Run("send MultiMutants/BuyButton OnPointerClick", "wait 1");
             Assert.Equal(humans, InvestorManager.Instance.CurrentInvestorTotal);
-            double cash = Game.CurrentCashTotal;
-            game.Run("send DaySkip/BuyButton OnPointerClick", "wait 1");
-            Assert.Equal(cash + Game.EarningsInTimePeriod(7 * 24 * 3600), Game.CurrentCashTotal, 6);
+            double cash = Game.CurrentCashTotal + Game.EarningsInTimePeriod(7 * 24 * 3600);
+            game.Run("send DaySkip/BuyButton OnPointerClick");
+            Assert.Equal(cash, Game.CurrentCashTotal);
             Assert.Contains("TimeAway \"168 hours 0 minutes\"", game.Run("show Popups/WelcomeBack"));
             game.Run("send WelcomeBack/CloseButton OnPointerClick", "send BoosterBooster/BuyButton OnPointerClick", "wait 1");
             Assert.True(Game.HasBought4xWheel);
@@ -160,7 +137,6 @@ public class BoostsAndStoreTests
             Assert.Contains("SaleAmount \"500\"", store);
             Assert.Contains("Price \"", store);
 
-            DropStaleStoreListeners();
             game.Run("send TopProduct/BuyButton OnPointerClick", "wait 1");
             Assert.Contains("The purchase could not be completed.", game.Run("show Popups/Message"));
             Assert.Equal(0, Game.CurrentGoldTotal);

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -15,6 +18,8 @@ public sealed class GameSession : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+    static Dictionary<FieldInfo, object> s_firstStatics;
+
     public GameSession()
     {
         Start();
@@ -27,12 +32,45 @@ public sealed class GameSession : IDisposable
     {
         Environment.SetEnvironmentVariable("PLAYER_DATA_DIR", DataDir);
         EngineHost.Reset();
+        ResetGameStatics();
         Host.Boot();
         while (!Host.Ready && Time.realtimeSinceStartup < 60f)
         {
             EngineHost.RunFrame();
         }
         Assert.True(Host.Ready, "the game did not reach GameReady");
+    }
+
+    /// <summary>
+    /// Each start is a new process to the game: its static fields (events, cached singletons) get
+    /// back the values they had before the first start.
+    /// </summary>
+    static void ResetGameStatics()
+    {
+        bool first = s_firstStatics == null;
+        if (first)
+        {
+            s_firstStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(ClickerGameController).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                {
+                    continue;
+                }
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                    {
+                        s_firstStatics[field] = field.GetValue(null);
+                    }
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in s_firstStatics)
+        {
+            field.Key.SetValue(null, field.Value);
+        }
     }
 
     /// <summary>

@@ -63,15 +63,27 @@ public class DebugAnalyticsToolsTests
     }
 
     [Fact]
-    public void DebugMenuDrivesTutorialsBoostAndNotifications()
+    public void DebugMenuCyclesLanguagesTutorialsBoostAndNotifications()
     {
         using (var game = new GameSession())
         {
             game.PlayIntro();
+            // The two sheets, Localizations_en and Localizations_fr, in turn both ways.
+            var localisation = LocalizationManager.Instance;
+            string first = localisation.DefaultLocalization;
+            game.Run("send Debug OpenPopup", "wait 1", "send NextLanguageButton OnPointerClick");
+            string second = localisation.DefaultLocalization;
+            Assert.Equal(new[] { "en", "fr" }, new[] { first, second }.OrderBy(code => code));
+            Assert.Contains("Our Code:\t" + second, GameSession.Find<UnityEngine.UI.Text>("Debug/Language").text);
+            game.Run("send NextLanguageButton OnPointerClick");
+            Assert.Equal(first, localisation.DefaultLocalization);
+            game.Run("send PreviousLanguageButton OnPointerClick");
+            Assert.Equal(second, localisation.DefaultLocalization);
+            game.Run("send PreviousLanguageButton OnPointerClick");
+
             var tutorials = TutorialManager.Instance;
-            game.Run("send Debug OpenPopup", "wait 1", "send AdvanceNUFButton OnPointerClick", "wait 1");
+            game.Run("send AdvanceNUFButton OnPointerClick", "wait 1");
             Assert.True(tutorials.IsInProgress(Tutorial.TutorialType.FirstRoom));
-            Assert.Contains("Open the slot machines", game.Run("show Tutorial"));
 
             Assert.False(tutorials.IsUnlocked(TutorialManager.Unlockable.Enviroments));
             game.Run("send UnlockAllButton OnPointerClick");

@@ -19,6 +19,17 @@ public class PerksAndDoomsdayTests
             "send Room" + number + "/EffectLocator/UnlockEffectTemplate(Clone)/Effect OnUnlockEvent");
     }
 
+    /// <summary>
+    /// Reads through the tutorials the cash has started, so that the next one can start.
+    /// </summary>
+    static void CloseTutorials(GameSession game)
+    {
+        for (int i = 0; i < 10 && TutorialManager.Instance.CurrentTutorial != null; i++)
+        {
+            game.Run("send ContinueButton OnPointerClick", "wait 1");
+        }
+    }
+
     static double Multiplier(ClickerConstants.TopicType topic, ClickerConstants.UpgradeType type)
     {
         return LevelUpObjectManager.Instance.GetMultiplierForTypes(topic, type);
@@ -109,15 +120,16 @@ public class PerksAndDoomsdayTests
             Assert.Equal(0, LevelUpObjectManager.Instance.GamesUnlocked);
             Assert.Equal(0, Multiplier(ClickerConstants.TopicType.Slots, ClickerConstants.UpgradeType.Profit));
             Assert.DoesNotContain(UpgradesManager.Instance.listController.ListItems, perk => perk.IsPurchased);
-            Assert.Contains("ForSale", game.Run("show Venue1"));
+            Assert.False(CasinoManager.Instance.casinoControllers[1].Casino.IsPurchased);
 
             // Each mutant adds the 2 % bonus to the profit.
+            game.Run("send DoomsdayButton OnPointerClick");
             BuyRoom(game, 0);
             Assert.Equal(1 + gained * 2 / 100, Room(0).ValuePerSecond, 6);
 
             // Pressing again with no humans to gain warns instead.
-            game.Run("send DoomsdayButton OnPointerClick", "wait 1", "send DoomsdayButton OnPointerClick", "wait 1",
-                "send RedButton OnPointerClick", "wait 1");
+            CloseTutorials(game);
+            game.Run("send DoomsdayButton OnPointerClick", "wait 1", "send RedButton OnPointerClick", "wait 1");
             Assert.True(TutorialManager.Instance.IsInProgress(Tutorial.TutorialType.NotEnoughHumans));
         }
     }
@@ -144,8 +156,8 @@ public class PerksAndDoomsdayTests
             Assert.Equal(200, Multiplier(ClickerConstants.TopicType.Slots, ClickerConstants.UpgradeType.Profit));
 
             // Card Sharks costs 2 but unlocks at 8 held; Mutant Crowds costs 8, above the 7 held.
-            string list = game.Run("show Mutants");
-            Assert.Contains("MutantPerk1\n        Name \"Card Sharks\"", list.Replace("\r", string.Empty));
+            Assert.Equal("Investor_Poker_Game", GameSession.Find<DCInvestorObjectController>("MutantPerk1").ObjectId);
+            Assert.Equal("Investor_All_Game", GameSession.Find<DCInvestorObjectController>("MutantPerk4").ObjectId);
             game.Run("send MutantPerk1/BuyButton OnPointerClick", "wait 1", "send MutantPerk4/BuyButton OnPointerClick", "wait 1");
             Assert.Equal(7, investors.CurrentInvestorTotal);
             Assert.Equal(0, Multiplier(ClickerConstants.TopicType.Poker, ClickerConstants.UpgradeType.Game));

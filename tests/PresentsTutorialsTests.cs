@@ -33,7 +33,7 @@ public class PresentsTutorialsTests
 
                 // Six bought rooms at the sheet's 0.2 a room: two presents.
                 game.Run("wait 1");
-                FairiePresent[] presents = UnityEngine.Object.FindObjectsOfType<FairiePresent>();
+                FairiePresent[] presents = LivePresents();
                 Assert.Equal(2, presents.Length);
 
                 // Only coins are unlocked: the tap pays the sheet's 30 seconds of income.
@@ -49,7 +49,7 @@ public class PresentsTutorialsTests
                 game.Run("wait 21");
                 Assert.True(presents[1] == null);
                 Assert.Equal(1, AchievementManager.Instance.NumCreaturesSquashed);
-                Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<FairiePresent>().Length);
+                Assert.Equal(2, LivePresents().Length);
             }
         });
         Assert.Contains("Achievements: Achievement_SquashCreatures 4%", log);
@@ -79,7 +79,7 @@ public class PresentsTutorialsTests
             }
         });
         // A complete achievement is not checked again.
-        Assert.Single(Lines(log, "Achievement_BuyFiftyAtOnce"));
+        Assert.Single(log.Split('\n'), line => line.Contains("Achievement_BuyFiftyAtOnce"));
         Assert.Contains("Achievements: Achievement_BuyFiftyAtOnce 100%", log);
         Assert.Contains("Achievements: Achievement_AllRoomsGold 0%", log);
         Assert.Contains("Achievements: Achievement_AllRoomsGold 33", log);
@@ -190,6 +190,14 @@ public class PresentsTutorialsTests
         }
     }
 
+    /// <summary>
+    /// The presents still out, not those playing their way off.
+    /// </summary>
+    static FairiePresent[] LivePresents()
+    {
+        return UnityEngine.Object.FindObjectsOfType<FairiePresent>().Where(p => p.GetComponent<UnityEngine.UI.Button>().interactable).ToArray();
+    }
+
     static string Logged(Action run)
     {
         TextWriter console = Console.Out;
@@ -204,10 +212,5 @@ public class PresentsTutorialsTests
             Console.SetOut(console);
         }
         return log.ToString();
-    }
-
-    static IEnumerable<string> Lines(string log, string text)
-    {
-        return log.Split('\n').Where(line => line.Contains(text));
     }
 }

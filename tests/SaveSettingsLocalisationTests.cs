@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using MelriLor.Core.Storage;
+using MelriLor.Notifications;
 using MiniJsonEL;
 using Xunit;
 
@@ -105,6 +109,184 @@ public class SaveSettingsLocalisationTests
             Assert.False(GameSession.Find<LevelupObjectController>("Room0").IsPurchased);
             Assert.Equal(Tutorial.TutorialType.CauseDoomsday, TutorialManager.Instance.CurrentTutorial.Type);
             Assert.Contains("WelcomeBack (inactive)", game.Run("show Popups/WelcomeBack"));
+        }
+    }
+
+    /// <summary>
+    /// What the game writes to the log while the commands run.
+    /// </summary>
+    static string Log(Action action)
+    {
+        TextWriter output = Console.Out;
+        TextWriter errors = Console.Error;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Console.SetError(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(output);
+            Console.SetError(errors);
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void FocusLossSchedulesTheDailyReminderAndTheBoostReminderWhileABoostRuns()
+    {
+        using (var game = new GameSession())
+        {
+            game.PlayIntro();
+            game.Run("focus off");
+            LocalNotification daily = Assert.Single(LocalNotifications.Instance.Scheduled);
+            Assert.Equal("The bunker misses you", daily.Title);
+            Assert.InRange(daily.ScheduledTime, DateTime.Today.AddHours(32), DateTime.Today.AddHours(34.5));
+
+            game.Run("focus on", "send Debug UnlockAll", "send WheelButton OnPointerClick", "wait 1", "send SpinButton OnPointerClick", "wait 7", "focus off");
+            Assert.Equal(2, LocalNotifications.Instance.Scheduled.Count);
+            LocalNotification boost = LocalNotifications.Instance.Scheduled.Single(n => n.ID == 1);
+            Assert.Equal("Boost over", boost.Title);
+            Assert.Equal(AdBoostManager.Instance.EndingStamp, boost.ScheduledTime, TimeSpan.FromSeconds(1));
+            // The boost ends first, so it carries badge 1 and the daily reminder badge 2.
+            Assert.Equal(1, boost.BadgeNumber);
+            Assert.Equal(2, LocalNotifications.Instance.Scheduled.Single(n => n.ID == 0).BadgeNumber);
+        }
+    }
+
+    [Fact]
+    public void SettingsShowTheStatsAndTheAudioTogglesPersist()
+    {
+        using (var game = new GameSession())
+        {
+            game.PlayIntro();
+            ClickerGameController.Instance.AddCash(1.5e9);
+            string settings = game.Run("send SettingsButton OnPointerClick", "wait 1", "show Settings");
+            Assert.Contains("LifetimeEarnings \"" + ClickerHelpers.PrettyPrintDouble(ClickerGameController.Instance.LifeTimeEarnings) + "\"", settings);
+            Assert.Contains("TotalResets \"" + ClickerGameController.Instance.LifeTimeResets + "\"", settings);
+
+            // Twice gives the setting back.
+            game.Run("send SoundToggle OnPointerClick", "send SoundToggle OnPointerClick");
+            Assert.True(SoundManager.Instance.IsSoundEnabled());
+            game.Run("send SoundToggle OnPointerClick", "send MusicToggle OnPointerClick", "quit");
+
+            game.Start();
+            settings = game.Run("send SettingsButton OnPointerClick", "wait 1", "show Settings");
+            Assert.Contains("SoundToggle [off]", settings);
+            Assert.Contains("MusicToggle [off]", settings);
+            Assert.False(SoundManager.Instance.IsSoundEnabled());
+            Assert.False(MusicManager.Instance.IsMusicEnabled());
+        }
+    }
+
+    [Fact]
+    public void AboutButtonsOpenTheirLinksOrTheOfflineMessageSignInFailsAndResetWipesTheProgress()
+    {
+        using (var game = new GameSession())
+        {
+            game.PlayIntro();
+            game.Run("send SettingsButton OnPointerClick", "wait 1", "send SupportButton OnPointerClick");
+            Assert.Contains("Title \"Offline\"", game.Run("show Popups/Message"));
+
+            Environment.SetEnvironmentVariable("PLAYER_ONLINE", "1");
+            try
+            {
+                string log = Log(() => game.Run("wait 1", "send RateButton OnPointerClick", "send SupportButton OnPointerClick", "send MoreGamesButton OnPointerClick"));
+                Assert.Contains("[OpenURL] " + MelriLor.Core.Links.RateGame(), log);
+                Assert.Contains("[OpenURL] " + MelriLor.Core.Links.CustomerSupport(), log);
+                Assert.Contains(MelriLor.Core.Links.MoreGames(), log);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PLAYER_ONLINE", null);
+            }
+
+            string message = game.Run("send GooglePlayButton OnPointerClick", "wait 1", "show Popups/Message");
+            Assert.Contains("Title \"Sign In\"", message);
+            Assert.Contains("Message \"Could not sign in to Game Center.\"", message);
+
+            ClickerGameController.Instance.AddGold(10);
+            game.Run("send Room0/Unpurchased/BuyButton OnPointerClick", "wait 1", "send ResetButton OnPointerClick", "wait 1");
+            Assert.Equal(4, ClickerGameController.Instance.CurrentCashTotal);
+            Assert.Equal(0, ClickerGameController.Instance.CurrentGoldTotal);
+            Assert.False(GameSession.Find<LevelupObjectController>("Room0").IsPurchased);
+        }
+    }
+
+    [Fact]
+    public void SoundsAndMusicPlayOnTheirEventsAndNothingWhileOff()
+    {
+        using (var game = new GameSession())
+        {
+            game.PlayIntro();
+            Assert.Contains("SoundManager (playing sfx_buyUpgrade)", game.Run("send Room0/Unpurchased/BuyButton OnPointerClick", "show SoundManager"));
+            // The settings screen starts the main themes; each one-second theme hands over to the next.
+            string theme = game.Run("send SettingsButton OnPointerClick", "wait 0.5", "show MusicManager");
+            Assert.Contains("MusicManager (playing music_main_", theme);
+            string next = game.Run("wait 1", "show MusicManager");
+            Assert.Contains("MusicManager (playing music_main_", next);
+            Assert.NotEqual(theme.Split('\n')[2], next.Split('\n')[2]);
+
+            game.Run("send SettingsButton OnPointerClick", "send Debug UnlockAll", "wait 1");
+            Assert.Contains("MusicManager (playing music_button)", game.Run("send DoomsdayButton OnPointerClick", "wait 1", "show MusicManager"));
+            game.Run("send DoomsdayButton OnPointerClick", "wait 1");
+            Assert.Contains("MusicManager (playing music_wheel)", game.Run("send WheelButton OnPointerClick", "wait 1", "show MusicManager"));
+
+            Assert.Contains("MusicManager\n", game.Run("send MusicManager PauseMusicForDeviceMusic true", "show MusicManager").Replace("\r", string.Empty));
+            game.Run("send MusicManager PauseMusicForDeviceMusic false", "send WheelButton OnPointerClick", "send SettingsButton OnPointerClick", "wait 1",
+                "send SoundToggle OnPointerClick", "send MusicToggle OnPointerClick", "send SettingsButton OnPointerClick", "wait 1");
+            string quiet = game.Run("send Room0/Purchased/BuyMoreButton OnPointerClick", "show SoundManager", "show MusicManager");
+            Assert.Equal(2, GameSession.Find<LevelupObjectController>("Room0").CurrentCount);
+            Assert.DoesNotContain("playing", quiet);
+        }
+    }
+
+    [Fact]
+    public void TextsComeFromTheSheetAndBigNumbersCarryTheirWords()
+    {
+        GameSession game = null;
+        string log = Log(() =>
+        {
+            game = new GameSession();
+            game.PlayIntro();
+        });
+        using (game)
+        {
+            // The gold label's "0" is plain text, not a key.
+            Assert.DoesNotContain("Missing localization key: 0", log);
+
+            ClickerGameController.Instance.AddCash(1.5e9);
+            Assert.Contains("Name \"The Lab\"", game.Run("show Venue1"));
+            string hud = game.Run("wait 1", "show HUD");
+            Assert.Contains("CashLabel \"1.50\"", hud);
+            Assert.Contains("CashSuffix \"Billion\"", hud);
+            Assert.Equal("2.50 Qa", ClickerHelpers.PrettyPrintDouble(2.5e15, 2, true));
+            Assert.Equal("1h 02m", ClickerHelpers.DoubleToTime(3725));
+
+            // A key missing from the sheet gives its default text.
+            Assert.Equal("Default text", LocalizationManager.Instance.GetLocalizedText("Not_In_The_Sheet", "Default text"));
+        }
+    }
+
+    [Fact]
+    public void AMachineLanguageWithoutASheetShowsTheEnglishTexts()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo uiCulture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+        try
+        {
+            using (var game = new GameSession())
+            {
+                Assert.Contains("Name \"The Lab\"", game.Run("show Venue1"));
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = uiCulture;
         }
     }
 }

@@ -68,8 +68,7 @@ namespace UnityEngine
                         WaitFor(c, child);
                         return;
                     case CustomYieldInstruction custom:
-                        if (!KeepWaiting(c, custom))
-                            continue;
+                        // As in the engine, it is first asked after Update, never at the yield.
                         c.m_Wait = Coroutine.Wait.Custom;
                         c.m_Custom = custom;
                         return;

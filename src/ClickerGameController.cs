@@ -506,6 +506,9 @@ public sealed class ClickerGameController : MonoBehaviour
             
             if (savedStateDictionary.TryGetValue ("CurrentGoldTotal", out value)) {
                 CurrentGoldTotal = JSONTools.ReadDouble (value);
+                if (GoldChangedEvent != null) {
+                    GoldChangedEvent (CurrentGoldTotal);
+                }
             }
 
             if (savedStateDictionary.TryGetValue ("LifeTimeResets", out value)) {

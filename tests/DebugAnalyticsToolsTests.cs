@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using MelriLor.Notifications;
-using UnityEngine;
+using MelriLor.TechArt;
+using UnityEngine.UI;
 using Xunit;
 
 public class DebugAnalyticsToolsTests
@@ -74,7 +75,7 @@ public class DebugAnalyticsToolsTests
             game.Run("send Debug OpenPopup", "wait 1", "send NextLanguageButton OnPointerClick");
             string second = localisation.DefaultLocalization;
             Assert.Equal(new[] { "en", "fr" }, new[] { first, second }.OrderBy(code => code));
-            Assert.Contains("Our Code:\t" + second, GameSession.Find<UnityEngine.UI.Text>("Debug/Language").text);
+            Assert.Contains("Our Code:\t" + second, GameSession.Find<Text>("Debug/Language").text);
             game.Run("send NextLanguageButton OnPointerClick");
             Assert.Equal(first, localisation.DefaultLocalization);
             game.Run("send PreviousLanguageButton OnPointerClick");
@@ -157,7 +158,7 @@ public class DebugAnalyticsToolsTests
         using (var game = new GameSession())
         {
             game.PlayIntro();
-            var tool = UnityEngine.Object.FindObjectOfType<MelriLor.TechArt.ScreenshotTool>();
+            var tool = GameSession.Find<ScreenshotTool>("ScreenshotTool");
             Assert.StartsWith(game.DataDir, tool.ScreenshotDir);
             string log = RunLogged(game, "key F", "wait 0.1");
             Assert.Contains("[Screenshot] " + tool.ScreenshotDir, log);

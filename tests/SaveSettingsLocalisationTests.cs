@@ -105,6 +105,7 @@ public class SaveSettingsLocalisationTests
             game.Start();
             var controller = ClickerGameController.Instance;
             Assert.Equal(7, controller.CurrentGoldTotal);
+            Assert.Contains("GoldLabel \"7\"", game.Run("show HUD/Gold"));
             Assert.Equal(4, controller.CurrentCashTotal);
             Assert.False(GameSession.Find<LevelupObjectController>("Room0").IsPurchased);
             Assert.Equal(Tutorial.TutorialType.CauseDoomsday, TutorialManager.Instance.CurrentTutorial.Type);
@@ -271,13 +272,18 @@ public class SaveSettingsLocalisationTests
     }
 
     [Fact]
-    public void AMachineLanguageWithoutASheetShowsTheEnglishTexts()
+    public void TheMachineLanguageSheetIsUsedAndEnglishWhenItHasNone()
     {
         CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo uiCulture = CultureInfo.CurrentUICulture;
-        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
         try
         {
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+            using (var game = new GameSession())
+            {
+                Assert.Contains("Name \"Le Labo\"", game.Run("show Venue1"));
+            }
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
             using (var game = new GameSession())
             {
                 Assert.Contains("Name \"The Lab\"", game.Run("show Venue1"));

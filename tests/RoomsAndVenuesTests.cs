@@ -79,7 +79,7 @@ public class RoomsAndVenuesTests
         double before = Game.CurrentCashLerpTotal - Game.LifeTimeEarnings;
         game.Run("send Room0 OnPurchaseMore");
         // A level reached ends the running cycle at once, and that pay comes in with the purchase.
-        Assert.Equal(double.Parse(shownPrice.Replace(",", string.Empty)), before - (Game.CurrentCashLerpTotal - Game.LifeTimeEarnings), 2);
+        Assert.Equal(double.Parse(shownPrice.Replace(",", string.Empty), System.Globalization.CultureInfo.InvariantCulture), before - (Game.CurrentCashLerpTotal - Game.LifeTimeEarnings), 2);
     }
 
     [Fact]

@@ -14,25 +14,6 @@ public class DebugAnalyticsToolsTests
         "send Room0/EffectLocator/UnlockEffectTemplate(Clone)/Effect OnUnlockEvent", "wait 1",
     };
 
-    /// <summary>
-    /// What the game writes to the log (the analytics stand-in's events) while the commands run.
-    /// </summary>
-    static string RunLogged(GameSession game, params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            game.Run(commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void DebugMenuGrantsCurrencyAndResetAsksFirst()
     {
@@ -107,7 +88,7 @@ public class DebugAnalyticsToolsTests
         using (var game = new GameSession())
         {
             game.PlayIntro();
-            string log = RunLogged(game, BuyRoom0.Concat(new[] { "wait 60" }).ToArray());
+            string log = GameSession.Logged(() => game.Run(BuyRoom0.Concat(new[] { "wait 60" }).ToArray()));
             Assert.Contains("Analytics: funnel.room | Progression=1", log);
             Assert.Contains("Analytics: ActiveMinute | ov:Active Minute #=1 |", log);
             Assert.Contains("| Max Unlocked Room=1 |", log);
@@ -160,7 +141,7 @@ public class DebugAnalyticsToolsTests
             game.PlayIntro();
             var tool = GameSession.Find<ScreenshotTool>("ScreenshotTool");
             Assert.StartsWith(game.DataDir, tool.ScreenshotDir);
-            string log = RunLogged(game, "key F", "wait 0.1");
+            string log = GameSession.Logged(() => game.Run("key F", "wait 0.1"));
             Assert.Contains("[Screenshot] " + tool.ScreenshotDir, log);
             Assert.Single(Directory.GetFiles(tool.ScreenshotDir, "screenshot_*.png"));
             Assert.All(tool.ObjectsToHide, hidden => Assert.True(hidden.activeSelf));

@@ -98,6 +98,28 @@ public sealed class GameSession : IDisposable
             "send Investors OnButtonSequenceComplete", "wait 1", "send ContinueButton OnPointerClick", "wait 2");
     }
 
+    /// <summary>
+    /// What the game writes to the log (standard output and error) while the action runs.
+    /// </summary>
+    public static string Logged(Action action)
+    {
+        TextWriter output = Console.Out;
+        TextWriter errors = Console.Error;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        Console.SetError(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(output);
+            Console.SetError(errors);
+        }
+        return log.ToString();
+    }
+
     public static T Find<T>(string nameOrPath) where T : Component
     {
         GameObject go = EngineHost.Find(nameOrPath);

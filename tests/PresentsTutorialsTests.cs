@@ -12,7 +12,7 @@ public class PresentsTutorialsTests
     [Fact]
     public void PresentsSpawnByRoomsPayTheSheetCountSquashesAndTimeOut()
     {
-        string log = Logged(() =>
+        string log = GameSession.Logged(() =>
         {
             using (var game = new GameSession())
             {
@@ -58,7 +58,7 @@ public class PresentsTutorialsTests
     [Fact]
     public void AchievementsReportEachAssetsPercentageOnTheirEvents()
     {
-        string log = Logged(() =>
+        string log = GameSession.Logged(() =>
         {
             using (var game = new GameSession())
             {
@@ -198,19 +198,4 @@ public class PresentsTutorialsTests
         return UnityEngine.Object.FindObjectsOfType<FairiePresent>().Where(p => p.GetComponent<UnityEngine.UI.Button>().interactable).ToArray();
     }
 
-    static string Logged(Action run)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            run();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
 }

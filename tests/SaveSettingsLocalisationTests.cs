@@ -113,28 +113,6 @@ public class SaveSettingsLocalisationTests
         }
     }
 
-    /// <summary>
-    /// What the game writes to the log while the commands run.
-    /// </summary>
-    static string Log(Action action)
-    {
-        TextWriter output = Console.Out;
-        TextWriter errors = Console.Error;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        Console.SetError(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(output);
-            Console.SetError(errors);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void FocusLossSchedulesTheDailyReminderAndTheBoostReminderWhileABoostRuns()
     {
@@ -194,7 +172,7 @@ public class SaveSettingsLocalisationTests
             Environment.SetEnvironmentVariable("PLAYER_ONLINE", "1");
             try
             {
-                string log = Log(() => game.Run("wait 1", "send RateButton OnPointerClick", "send SupportButton OnPointerClick", "send MoreGamesButton OnPointerClick"));
+                string log = GameSession.Logged(() => game.Run("wait 1", "send RateButton OnPointerClick", "send SupportButton OnPointerClick", "send MoreGamesButton OnPointerClick"));
                 Assert.Contains("[OpenURL] " + MelriLor.Core.Links.RateGame(), log);
                 Assert.Contains("[OpenURL] " + MelriLor.Core.Links.CustomerSupport(), log);
                 Assert.Contains(MelriLor.Core.Links.MoreGames(), log);
@@ -248,7 +226,7 @@ public class SaveSettingsLocalisationTests
     public void TextsComeFromTheSheetAndBigNumbersCarryTheirWords()
     {
         GameSession game = null;
-        string log = Log(() =>
+        string log = GameSession.Logged(() =>
         {
             game = new GameSession();
             game.PlayIntro();

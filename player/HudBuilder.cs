@@ -105,8 +105,9 @@ namespace Player
             var sound = go.AddComponent<ClickerButtonSound>();
             sound.sound = ClickerSound.selection;
 
-            toggle.onValueChanged.AddListener(launcher.ShowPopup);
+            // The game state is set first: a closing popup reads it as it goes.
             toggle.onValueChanged.AddListener(state.ToggleState);
+            toggle.onValueChanged.AddListener(launcher.ShowPopup);
             toggle.onValueChanged.AddListener(sound.PlaySoundWhenToggled);
 
             switch ((ClickerUIController.ClickerButtonType)index)

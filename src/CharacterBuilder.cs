@@ -126,8 +126,10 @@ public class CharacterBuilder : MonoBehaviour {
 	}
 
 	private void ApplyGlow(CharacterEvolutionMappings.EvoState state) {
-		// Destroy any existing glow nodes and clear the tracking list
+		// Destroy any existing glow nodes and clear the tracking list. Each is taken off its parent
+		// first, as the destroy only happens at the frame's end and the new copies must not copy it.
 		for (int i = 0; i < m_glowNodes.Count; i++) {
+			m_glowNodes[i].transform.SetParent(null);
 			ClickerHelpers.DestroyObject(m_glowNodes[i]);
 		}
 

@@ -329,8 +329,8 @@ public static class ClickerHelpers
             // an empty number and suffix.
             if (split.Length == 2)
             {
-                double doubleComponent = Convert.ToDouble(split[0]);
-                int expComponent = Convert.ToInt32(split[1]);
+                double doubleComponent = Convert.ToDouble(split[0], culture);
+                int expComponent = Convert.ToInt32(split[1], culture);
 
                 displayNumber = doubleComponent.ToString(formatString, culture);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Achievements;
 using Player;
 using UnityEngine;
@@ -158,6 +159,9 @@ public class PresentsTutorialsTests
             Assert.Contains("Skin(Clone)", arms);
             Assert.Contains("Arms(Clone)", arms);
             Assert.DoesNotContain("Nose", arms);
+            // From one glowing look to another the old glow copies go, not copied into the new ones.
+            string antenna = game.Run("send Room0/Locator/Rig BuildEvolution Antenna", "wait 1", "show Room0/Locator/Rig");
+            Assert.Single(Regex.Matches(antenna, @"Skin\(Clone\)"));
             // The evolution nodes alone: back to the plain look, the glow copies gone.
             string normal = game.Run("send Room0/Locator/Rig BuildEvolution Normal", "wait 1", "show Room0/Locator/Rig");
             Assert.DoesNotContain("Arms", normal);

@@ -34,34 +34,47 @@ public class SaveSettingsLocalisationTests
     [Fact]
     public void QuitSavesAndTheNextStartRestoresAndWelcomesBack()
     {
-        using (var game = new GameSession())
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo uiCulture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+        try
         {
-            game.PlayIntro();
-            var controller = ClickerGameController.Instance;
-            controller.AddCash(100000);
-            controller.AddGold(25);
-            // 51 slot machines reach the level whose bonus doubles their profit.
-            game.Run("send Room0/Unpurchased/BuyButton OnPointerClick", "wait 1", "send Room1/Unpurchased/BuyButton OnPointerClick", "wait 1",
-                "send HUD/BuyMultiplier OnClick", "send HUD/BuyMultiplier OnClick", "send Room0/Purchased/BuyMoreButton OnPointerClick", "wait 2");
-            double valuePerSecond = GameSession.Find<LevelupObjectController>("Room0").ValuePerSecond;
-            game.Run("quit");
-            double savedCash = controller.CurrentCashLerpTotal;
-            AgeSave(1);
+            using (var game = new GameSession())
+            {
+                game.PlayIntro();
+                var controller = ClickerGameController.Instance;
+                controller.AddCash(100000);
+                controller.AddGold(25);
+                // 51 slot machines reach the level whose bonus doubles their profit.
+                game.Run("send Room0/Unpurchased/BuyButton OnPointerClick", "wait 1", "send Room1/Unpurchased/BuyButton OnPointerClick", "wait 1",
+                    "send HUD/BuyMultiplier OnClick", "send HUD/BuyMultiplier OnClick", "send Room0/Purchased/BuyMoreButton OnPointerClick", "wait 2");
+                double valuePerSecond = GameSession.Find<LevelupObjectController>("Room0").ValuePerSecond;
+                game.Run("quit");
+                double savedCash = controller.CurrentCashLerpTotal;
+                AgeSave(1);
 
-            game.Start();
-            controller = ClickerGameController.Instance;
-            var room0 = GameSession.Find<LevelupObjectController>("Room0");
-            Assert.Equal(51, room0.CurrentCount);
-            Assert.Equal(valuePerSecond, room0.ValuePerSecond);
-            Assert.True(GameSession.Find<LevelupObjectController>("Room1").IsPurchased);
-            Assert.Equal(25, controller.CurrentGoldTotal);
-            Assert.True(TutorialManager.Instance.IsComplete(Tutorial.TutorialType.CauseDoomsday));
+                // The next start runs under another machine language, which writes dates otherwise.
+                CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+                game.Start();
+                controller = ClickerGameController.Instance;
+                var room0 = GameSession.Find<LevelupObjectController>("Room0");
+                Assert.Equal(51, room0.CurrentCount);
+                Assert.Equal(valuePerSecond, room0.ValuePerSecond);
+                Assert.True(GameSession.Find<LevelupObjectController>("Room1").IsPurchased);
+                Assert.Equal(25, controller.CurrentGoldTotal);
+                Assert.True(TutorialManager.Instance.IsComplete(Tutorial.TutorialType.CauseDoomsday));
 
-            double earned = controller.CurrentCashTotal - savedCash;
-            Assert.InRange(earned, OfflineEarnings(3600), OfflineEarnings(3610));
-            string popup = game.Run("show Popups/WelcomeBack");
-            Assert.Contains("TimeAway \"1 hours 0 minutes\"", popup);
-            Assert.Contains("Earnings \"+" + ClickerHelpers.PrettyPrintCash(earned) + "\"", popup);
+                double earned = controller.CurrentCashTotal - savedCash;
+                Assert.InRange(earned, OfflineEarnings(3600), OfflineEarnings(3610));
+                string popup = game.Run("show Popups/WelcomeBack");
+                Assert.Contains("TimeAway \"1 heures 0 minutes\"", popup);
+                Assert.Contains("Earnings \"+" + ClickerHelpers.PrettyPrintCash(earned) + "\"", popup);
+            }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = uiCulture;
         }
     }
 
@@ -201,8 +214,10 @@ public class SaveSettingsLocalisationTests
         {
             game.PlayIntro();
             Assert.Contains("SoundManager (playing sfx_buyUpgrade)", game.Run("send Room0/Unpurchased/BuyButton OnPointerClick", "show SoundManager"));
-            // The settings screen starts the main themes; each one-second theme hands over to the next.
-            string theme = game.Run("send SettingsButton OnPointerClick", "wait 0.5", "show MusicManager");
+            // A HUD button sounds as it opens its screen, which starts the main themes; each
+            // one-second theme hands over to the next.
+            Assert.Contains("(playing sfx_selection)", game.Run("send SettingsButton OnPointerClick", "show SoundManager"));
+            string theme = game.Run("wait 0.5", "show MusicManager");
             Assert.Contains("MusicManager (playing music_main_", theme);
             string next = game.Run("wait 1", "show MusicManager");
             Assert.Contains("MusicManager (playing music_main_", next);
@@ -210,14 +225,14 @@ public class SaveSettingsLocalisationTests
 
             game.Run("send SettingsButton OnPointerClick", "send Debug UnlockAll", "wait 1");
             Assert.Contains("MusicManager (playing music_button)", game.Run("send DoomsdayButton OnPointerClick", "wait 1", "show MusicManager"));
-            game.Run("send DoomsdayButton OnPointerClick", "wait 1");
+            // Closing the screen hands back to the main themes.
+            Assert.Contains("MusicManager (playing music_main_", game.Run("send DoomsdayButton OnPointerClick", "wait 2", "show MusicManager"));
             Assert.Contains("MusicManager (playing music_wheel)", game.Run("send WheelButton OnPointerClick", "wait 1", "show MusicManager"));
 
             Assert.Contains("MusicManager\n", game.Run("send MusicManager PauseMusicForDeviceMusic true", "show MusicManager").Replace("\r", string.Empty));
             game.Run("send MusicManager PauseMusicForDeviceMusic false", "send WheelButton OnPointerClick", "send SettingsButton OnPointerClick", "wait 1",
                 "send SoundToggle OnPointerClick", "send MusicToggle OnPointerClick", "send SettingsButton OnPointerClick", "wait 1");
-            string quiet = game.Run("send Room0/Purchased/BuyMoreButton OnPointerClick", "show SoundManager", "show MusicManager");
-            Assert.Equal(2, GameSession.Find<LevelupObjectController>("Room0").CurrentCount);
+            string quiet = game.Run("send ShopButton OnPointerClick", "show SoundManager", "show MusicManager");
             Assert.DoesNotContain("playing", quiet);
         }
     }
@@ -265,6 +280,8 @@ public class SaveSettingsLocalisationTests
             using (var game = new GameSession())
             {
                 Assert.Contains("Name \"The Lab\"", game.Run("show Venue1"));
+                // The English numbers are read back as written, not with the machine's decimal comma.
+                Assert.Equal("5.50 E+120", ClickerHelpers.PrettyPrintDouble(5.5e120, 2, true));
             }
         }
         finally

@@ -37,7 +37,7 @@ namespace MiniJsonEL
 
         /// <summary>
         /// Dictionaries, lists, numbers, bools, strings and null are written as JSON; anything else
-        /// is written as its ToString() text.
+        /// is written as its ToString() text; a DateTime in the round-trip "o" form.
         /// </summary>
         public static string Serialize(object obj)
         {
@@ -97,6 +97,10 @@ namespace MiniJsonEL
             else if (value is string)
             {
                 writer.WriteStringValue((string)value);
+            }
+            else if (value is DateTime)
+            {
+                writer.WriteStringValue(((DateTime)value).ToString("o", CultureInfo.InvariantCulture));
             }
             else if (value is bool)
             {

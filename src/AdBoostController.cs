@@ -24,12 +24,27 @@ public class AdBoostController : MonoBehaviour {
     void Awake()
     {
         SpinAvailable = false;
-        // Subscribed in Awake, so refreshes also arrive while the popup is disabled.
+        // Subscribed in Awake and removed in OnDestroy, so refreshes also arrive while the popup
+        // is disabled.
         Popup.OnEnterAnimationEnd += OnEnterAnimationEnd;
         AdBoostManager.Instance.onMultiplierChanged += RefreshVideoUI;
         AdBoostVideoCacher.OnVideoReadyEvent += OnVideoReady;
         MelriLor.Advertising.Advertising.VideoReady += RefreshVideoUI;
         TutorialManager.Instance.OnTutorialEnded += OnTutorialEnded;
+    }
+
+    void OnDestroy()
+    {
+        AdBoostVideoCacher.OnVideoReadyEvent -= OnVideoReady;
+        MelriLor.Advertising.Advertising.VideoReady -= RefreshVideoUI;
+        if (AdBoostManager.Instance != null)
+        {
+            AdBoostManager.Instance.onMultiplierChanged -= RefreshVideoUI;
+        }
+        if (TutorialManager.Instance != null)
+        {
+            TutorialManager.Instance.OnTutorialEnded -= OnTutorialEnded;
+        }
     }
 
     void OnTutorialEnded(Tutorial tutorial)

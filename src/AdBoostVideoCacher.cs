@@ -21,7 +21,8 @@ public class AdBoostVideoCacher : MonoBehaviour
         if(focused && SingletonInstance<AdvertisingManager>.Instance != null)
         {
             m_attempts = 0;
-            // Regaining focus resets the backoff so caching retries at once.
+            // Regaining focus resets the backoff so caching retries at once, unless a run is already
+            // under way.
             StartCoroutine(PreCacheVideo());
         }
     }
@@ -43,11 +44,11 @@ public class AdBoostVideoCacher : MonoBehaviour
         {
             yield break;
         }
+        m_caching = true;
         // Linear backoff: failed attempt n waits n times 30 seconds, e.g. 60 seconds after two
         // failures.
         yield return new WaitForSeconds(m_attempts * 30f);
 
-        m_caching = true;
         while (Advertising.CanRequestVideos() == false)
         {
             yield return new WaitForSeconds(5f);

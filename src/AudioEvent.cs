@@ -18,9 +18,6 @@ public class AudioEvent : ScriptableObject {
     [Tooltip("Volume: This is multiplied against the individual clip volumes")]
     [Range(0f, 2.0f)]
     public float Volume = 1f;
-    /// <summary>
-    /// Both keys sit at time 1, so this default curve has no span over which to fade in.
-    /// </summary>
-    public AnimationCurve FadeIn = new AnimationCurve(new Keyframe(1, 0), new Keyframe(1, 1));
+    public AnimationCurve FadeIn = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
     public AnimationCurve FadeOut = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
 }

@@ -207,7 +207,7 @@ public class AudioPlayingEvent {
 			}
 		}
 		
-		if (Event.DoFadeIn && State != PlayState.FadingIn && State != PlayState.FadingOut && PlayTime < m_fadeOutLength) {
+		if (Event.DoFadeIn && State != PlayState.FadingIn && State != PlayState.FadingOut && PlayTime < m_fadeInLength) {
 			StartFadeIn();
 		}
 		

@@ -17,6 +17,14 @@ public class BoostStoreController : MonoBehaviour
         LocalizationManager.Instance.onLocalizationLoaded += Refresh;
     }
 
+    void OnDestroy()
+    {
+        if (LocalizationManager.Instance != null)
+        {
+            LocalizationManager.Instance.onLocalizationLoaded -= Refresh;
+        }
+    }
+
     void OnEnable()
     {
         Refresh();

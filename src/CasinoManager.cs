@@ -79,12 +79,9 @@ public class CasinoManager : MonoBehaviour
         List<object> purchaseList = new List<object>();
         for (int i = 0; i < casinoControllers.Count; i++)
 		{
-			if ( casinoControllers[i].Casino != null )
-			{
-				// Flags are stored as strings in controller order. Controllers without a casino
-				// are skipped, which shifts the positions of later flags.
-				purchaseList.Add( casinoControllers[i].Casino.IsPurchased.ToString() );
-			}
+			// Flags are stored as strings in controller order, one for each controller; one
+			// without a casino stores False, so the later flags keep their positions.
+			purchaseList.Add( ( casinoControllers[i].Casino != null && casinoControllers[i].Casino.IsPurchased ).ToString() );
 		}
 		result.Add( "Purchased", purchaseList );
 		
@@ -103,7 +100,7 @@ public class CasinoManager : MonoBehaviour
 			// strings and plain booleans.
 			for( int i = 0; i < rawData.Count; i++) 
 			{
-				if ( casinoControllers != null && casinoControllers[i] != null )
+				if ( casinoControllers != null && casinoControllers[i] != null && casinoControllers[i].Casino != null )
 				{	
 					casinoControllers[i].Casino.IsPurchased  = Convert.ToBoolean( rawData[i] );
 				}

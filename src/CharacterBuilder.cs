@@ -60,20 +60,23 @@ public class CharacterBuilder : MonoBehaviour {
 				continue;
 			}
 
-			if (string.IsNullOrEmpty(lastContext) || node.StartsWith(lastContext)) {
-				lastTransform = lastTransform.Find(childContext);
+			Transform found = null;
+			if (string.IsNullOrEmpty(lastContext) || node.StartsWith(lastContext + "/")) {
+				found = lastTransform.Find(childContext);
 			}
 			else {
 				// Go up the tree until the transform matches the child context again
 				for (Transform parent = lastTransform.parent; parent != null; parent = parent.parent) {
-					lastTransform = parent.Find(childContext);
-					if (lastTransform != null) {
+					found = parent.Find(childContext);
+					if (found != null) {
 						break;
 					}
 				}
 			}
 
-			if (lastTransform != null) {
+			// A node missing from the rig is skipped; the next path is resolved from the last found one.
+			if (found != null) {
+				lastTransform = found;
 				lastContext = node;
 				nodes.Add(lastTransform.gameObject);
 			}

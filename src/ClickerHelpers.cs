@@ -216,9 +216,7 @@ public static class ClickerHelpers
     public static string PrettyPrintDoubleStripZeroes(double a, int precision = 2, bool shortSuffix=false)
     {
         string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
-        // This strips a literal ".00", so it only works when the culture's decimal separator is a
-        // dot.
-        return (components[0].Replace(".00", string.Empty) + " " + components[1]).Trim();
+        return (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
     }
 
     [System.Obsolete("This is deprecated. Use the UGUI method")]
@@ -244,7 +242,7 @@ public static class ClickerHelpers
     {
         string[] components = ClickerDoubleFormattedComponents(a, precision);
         if (amountLabel != null)
-            amountLabel.text = (components[0].Replace(".00", string.Empty) + " " + components[1]).Trim();
+            amountLabel.text = (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
     }
 
     public static void PrettyPrintDoubleWithTwoLabels(double a, UnityEngine.UI.Text amountLabel,UnityEngine.UI.Text suffixLabel, int precision = 2)
@@ -268,11 +266,23 @@ public static class ClickerHelpers
         string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
         if (amountLabel != null)
         {
-            // Unlike the string version, this uses the culture's own decimal separator, so a
-            // comma-separated "5,00" is stripped too.
-            string decPoint = LocalizationManager.Instance.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            amountLabel.text = (components[0].Replace(decPoint + "00", string.Empty) + " " + components[1]).Trim();
+            amountLabel.text = (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
         }
+    }
+
+    /// <summary>
+    /// Drops the decimals of a formatted number when they are all zeros, in the culture's own
+    /// separator: "5.00" gives "5", while "1,005.00" gives "1,005" and "12.005" stays.
+    /// </summary>
+    static string StripZeroDecimals(string number)
+    {
+        string decPoint = LocalizationManager.Instance.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        int index = number.LastIndexOf(decPoint);
+        if (index != -1 && number.Substring(index + decPoint.Length).Trim('0').Length == 0)
+        {
+            return number.Substring(0, index);
+        }
+        return number;
     }
     
     /// <summary>

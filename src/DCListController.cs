@@ -282,8 +282,8 @@ public class DCListController : ItemListController {
     float totalMovement = 0f;
 
     // Runs for about 0.33 seconds. timeAccum goes up by the fraction of the duration per frame, so
-    // it reaches 1 after the first frame.
-    while (timeAccum < 0.33f)
+    // it reaches 1 at the end.
+    while (timeAccum < 1f)
     {
       float delta = Time.deltaTime / 0.33f;
       timeAccum += delta;
@@ -292,9 +292,10 @@ public class DCListController : ItemListController {
         movement = 0f;
       } else {
         totalMovement += movement;
-        // Once the running total passes totalHeight, this frame's step becomes only the overshoot.
+        // Once the running total passes totalHeight, this frame's step is cut to what was left.
         if (totalMovement > totalHeight) {
-          movement = totalMovement - totalHeight;
+          movement -= totalMovement - totalHeight;
+          totalMovement = totalHeight;
         }
       }
 

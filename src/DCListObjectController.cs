@@ -37,9 +37,7 @@ public abstract class DCListObjectController : MonoBehaviour, IListItem
   public virtual bool IsPurchaseable
   {
     get { return m_isPurchaseable; }
-    // The button uses the previous value, so interactable lags one set behind; Update sets it
-    // every frame.
-    set { ShowPurchaseableImage(m_isPurchaseable); m_isPurchaseable = value; }
+    set { m_isPurchaseable = value; ShowPurchaseableImage(m_isPurchaseable); }
   }
 
   public virtual bool CanBeShown

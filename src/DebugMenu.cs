@@ -164,7 +164,10 @@ public class DebugMenu : MonoBehaviour
       m_languageDebug.transform.SetParent(transform.parent, false);
       m_languageDebug.transform.SetAsFirstSibling();
     }
-    // Throws when disabling before the overlay has ever been created.
-    m_languageDebug.SetActive(enable);
+    // Before the overlay has ever been created there is nothing to hide.
+    if (m_languageDebug != null)
+    {
+      m_languageDebug.SetActive(enable);
+    }
   }
 }

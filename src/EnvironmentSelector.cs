@@ -56,15 +56,18 @@ public class EnvironmentSelector : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < Overlays.Count; ++i)
+        if (Overlays != null)
         {
-            if (Overlays[i] != null)
+            for (int i = 0; i < Overlays.Count; ++i)
             {
-	            ClickerHelpers.DestroyObject(Overlays[i].gameObject);
+                if (Overlays[i] != null)
+                {
+	                ClickerHelpers.DestroyObject(Overlays[i].gameObject);
+                }
             }
-        }
 
-        Overlays.Clear();
+            Overlays.Clear();
+        }
 	}
 
     /// <summary>
@@ -100,7 +103,7 @@ public class EnvironmentSelector : MonoBehaviour
                 {
                     if (Overlays[i] != null)
                     {
-	                    Object.DestroyObject(Overlays[i].gameObject);
+	                    ClickerHelpers.DestroyObject(Overlays[i].gameObject);
                     }
                 }
 

@@ -163,8 +163,7 @@ public class FairieManager : MonoBehaviour
                 continue;
             }
 
-            // Counted before creation; if CreatePresent then bails out on a zero reward, this
-            // counter is not decremented.
+            // Counted before creation; CreatePresent takes it back if it bails out on a zero reward.
             m_sectorFairieCounters[sector]++;
 
             // Only unlocked prize types get a weight; cash is also the fallback passed to
@@ -253,9 +252,11 @@ public class FairieManager : MonoBehaviour
                 break;
         }
 
-        // A reward of zero or less, from defaults or server data, means no present is spawned.
+        // A reward of zero or less, from defaults or server data, means no present is spawned, and
+        // the caller's count for the sector is taken back.
         if (prizeReward <= 0f)
         {
+            m_sectorFairieCounters[presentLocation.GetComponent<Room>().Sector]--;
             return;
         }
 
@@ -342,7 +343,7 @@ public class FairieManager : MonoBehaviour
                 {
                     var pos = (Vector3)RectTransformUtility.WorldToScreenPoint(titleText.canvas.worldCamera, titleText.rectTransform.position);
                     pos.x -= bottomLeft.x;
-                    pos.z = corners[0].z;
+                    pos.z = titleText.canvas.worldCamera.WorldToScreenPoint(corners[0]).z;
 
                     titleText.rectTransform.position = titleText.canvas.worldCamera.ScreenToWorldPoint(pos);
                     return;
@@ -356,7 +357,7 @@ public class FairieManager : MonoBehaviour
                 {
                     var pos = (Vector3)RectTransformUtility.WorldToScreenPoint(titleText.canvas.worldCamera, titleText.rectTransform.position);
                     pos.x += Screen.width - topRight.x;
-                    pos.z = corners[2].z;
+                    pos.z = titleText.canvas.worldCamera.WorldToScreenPoint(corners[2]).z;
 
                     titleText.rectTransform.position = titleText.canvas.worldCamera.ScreenToWorldPoint(pos);
                     return;

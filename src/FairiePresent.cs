@@ -76,7 +76,8 @@ public class FairiePresent : MonoBehaviour
         var room = ObjectForPrize.GetComponent<Room>();
         rectTransform.SetParent(room.Sector.PresentLocator, false);
 
-        // Starts at m_startAnchor, which is zero on a fresh instance, not InitialAnchor.
+        // Starts off screen at InitialAnchor.
+        m_startAnchor = InitialAnchor;
         rectTransform.anchorMin = rectTransform.anchorMin.SetX(m_startAnchor);
         rectTransform.anchorMax = rectTransform.anchorMax.SetX(m_startAnchor);
         rectTransform.pivot = new Vector2(0.5f, 0.5f);

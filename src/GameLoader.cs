@@ -245,7 +245,7 @@ public class GameLoader : MelriLor.Core.Singleton<GameLoader>
 
 	private IEnumerator	WaitForClickerManager()
 	{
-		yield return new WaitUntil(() => ClickerGameController.Instance.GoodToGo);
+		yield return new WaitUntil(() => ClickerGameController.Instance != null && ClickerGameController.Instance.GoodToGo);
 		RefreshLoadingState();
 	}
 }

@@ -45,7 +45,9 @@ public class IAPPurchaseObjectController : MonoBehaviour
         {
             SalesContainer.SetActive(true);
 
-            string saleAmount = PremiumCurrencyStoreProduct.GetSalesAmountForProductIdentifier(StoreProduct, StoreProduct.PurchaseInformation.ProductIdentifier).ToString(ButtonAmountFormat);
+            // Without purchase information yet, the amount is the regular one rounded as a sale's.
+            string productIdentifier = StoreProduct.PurchaseInformation != null ? StoreProduct.PurchaseInformation.ProductIdentifier : string.Empty;
+            string saleAmount = PremiumCurrencyStoreProduct.GetSalesAmountForProductIdentifier(StoreProduct, productIdentifier).ToString(ButtonAmountFormat);
             foreach (var titleText in GetTitles)
             {
                 if (titleText != null)

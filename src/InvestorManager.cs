@@ -133,18 +133,17 @@ public sealed class InvestorManager : MonoBehaviour
 		if(data.TryGetValue ("InvestorUpgrades", out obj))
 		{
 			Dictionary<string, object> dict = obj as Dictionary<string, object>;
-			List<KeyValuePair<string, object>> investmentInfo = new List<KeyValuePair<string, object>>(dict.Count);
-			foreach(KeyValuePair<string, object> pair in dict)
+			// Each investment reads the entry saved under its own ObjectId.
+			object investmentInfo = null;
+			for(int i = 0; i < m_investments.Count; i++)
 			{
-				investmentInfo.Add (pair);
-			}
-
-			for(int i = 0; i < investmentInfo.Count; i++)
-			{
-				m_investments[i].FromDictionary(investmentInfo[i].Value as Dictionary<string, object>);
-				if(m_investments[i].IsPurchased)
+				if(dict.TryGetValue(m_investments[i].ObjectId, out investmentInfo))
 				{
-					InvestorUpgradePurchased(m_investments[i], true);
+					m_investments[i].FromDictionary(investmentInfo as Dictionary<string, object>);
+					if(m_investments[i].IsPurchased)
+					{
+						InvestorUpgradePurchased(m_investments[i], true);
+					}
 				}
 			}
 
@@ -220,7 +219,7 @@ public sealed class InvestorManager : MonoBehaviour
 
 		if( prePurchased == false )
 		{
-			ClickerAnalytics.Instance.ReportShareShopPurchase( upgrade.Index );
+			ClickerAnalytics.Instance.ReportShareShopPurchase( upgrade.Index + 1 );
 			if(PurchaseMade != null)
 				PurchaseMade();
 		}
@@ -228,7 +227,7 @@ public sealed class InvestorManager : MonoBehaviour
 	
 	public void OnSellShares()
 	{	
-		if(InvestorsGainedOnRestart <= 5)
+		if(InvestorsGainedOnRestart < 5)
 		{
 			string titleMessage = LocalizationManager.Instance.GetLocalizedText("Dialog_5_Share_Min_Title", "Gain Shares");
 			string description = LocalizationManager.Instance.GetLocalizedText("Dialog_5_Share_Min_Description", "You should wait until you gain atleast 5 shares before resetting.  \nReset Anyways?");

@@ -203,7 +203,7 @@ public class InvestorObjectController : MonoBehaviour, IListItem
 			if(result >= 0.25)
 			{
 				string titleMessage =  LocalizationManager.Instance.GetLocalizedText("Dialog_InvestorPurchase_Agree_Title", "Perk Purchase");
-				string description = LocalizationManager.Instance.GetLocalizedText("Dialog_InvestorPurchase_Agree_Description", "You are about to spend 25% or more of your shares. /n/nAre you sure?");
+				string description = LocalizationManager.Instance.GetLocalizedText("Dialog_InvestorPurchase_Agree_Description", "You are about to spend 25% or more of your shares. \n\nAre you sure?");
 				
 				PopupDialog.Instance.ShowYesNoDialog(titleMessage, description, null, PurchaseAgreed, true, ClickerSound.selection);
 			}

@@ -103,8 +103,9 @@ public class ItemScrollAnimation : MonoBehaviour
             ScreenAnimation.Play("screen_right_to_left");
         }
 
-        // The outgoing screen must stay visible during the slide; SwapScreens hides it later.
-        prev.gameObject.SetActive(true);
+        // The incoming screen must be visible during the slide; SwapScreens hides the outgoing one
+        // later.
+        next.gameObject.SetActive(true);
 
         // Input stays blocked until EndAnimation queues the unblock.
         ClickerGameController.Instance._clickerUIController.BlockInput();

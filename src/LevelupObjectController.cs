@@ -208,7 +208,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
     double ModifiedTime
     {
         // _modifiedTime counts speed doublings. Each UpgradeTopic(Speed, ...) adds 1 whatever
-        // value it gets, so the value passed in has no effect on speed.
+        // value of 1 or more it gets, and a value below 1 takes 1 away.
         get { return Mathf.Pow(2f, (float)_modifiedTime); }
         set { _modifiedTime = value; }
     }
@@ -954,7 +954,8 @@ public class LevelupObjectController : MonoBehaviour, IListItem
                 Log.Debug( "Adding value: " + value + ". New valueModifier: " + _valueModifier);
                 break;
             case ClickerConstants.UpgradeType.Speed:
-                _modifiedTime += 1;
+                // A value below 1 is a downgrade and takes a doubling away.
+                _modifiedTime += value < 1 ? -1 : 1;
                 if (IsPurchased)
                 {
                     // Comparing with the already-shortened timer means progress past the new
@@ -979,16 +980,8 @@ public class LevelupObjectController : MonoBehaviour, IListItem
     
     public void DowngradeTopic(ClickerConstants.UpgradeType type, float value)
     {
-        if (type == ClickerConstants.UpgradeType.Speed)
-        {
-            // Speed ignores the value anyway, and both branches only ever add a speed level or
-            // multiply. Profit is multiplied by the negated value.
-            UpgradeTopic(type, 1 / value);
-        }
-        else
-        {
-            UpgradeTopic(type, -1 * value);
-        }
+        // The inverse upgrade: speed loses a doubling and profit is divided by the value.
+        UpgradeTopic(type, 1 / value);
     }
 
     public void PrePurchaseSetup()

@@ -383,7 +383,7 @@ public class LocalizationManager{
 		if(m_debugInitialised) return;
 		
 		ClickerGameController ccControl = ClickerGameController.Instance;
-		string currentLocale = Instance.GetShortLocaleCode();
+		string currentLocale = Instance.DefaultLocalization;
 		int index = 0;
 		foreach (var entry in ccControl.ParseData) 
 		{
@@ -397,7 +397,7 @@ public class LocalizationManager{
 				// Removes the 14-character "Localizations_" prefix, e.g. "Localizations_fr" gives
 				// "fr".
 				var shortName = entryName.Remove(0,14);
-				if(shortName.Contains(currentLocale))
+				if(shortName == currentLocale)
 				{
 					//this table is for the same locale as the player uses on their device
 					m_currentLanguageIndex = index;

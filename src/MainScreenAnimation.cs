@@ -67,10 +67,8 @@ public class MainScreenAnimation : MonoBehaviour {
         {
             StartPosition = transform.localPosition.x;
             EndPosition = m_OnScreenPosition;
-            // A slide already running is redirected from where it stands rather than restarted
-            // from zero.
-            if (ElapsedTime < 0)
-                ElapsedTime = 0;
+            // A slide already running is redirected from where it stands, over the full time.
+            ElapsedTime = 0;
 
             Content.SetActive( true );
             // Clears the pending hide, so an exit that gets interrupted no longer turns Content
@@ -91,8 +89,7 @@ public class MainScreenAnimation : MonoBehaviour {
         {
             StartPosition = transform.localPosition.x;
             EndPosition = m_OnScreenPosition + Distance;
-            if (ElapsedTime < 0)
-                ElapsedTime = 0;
+            ElapsedTime = 0;
 
             Content.SetActive(true);
             OnAnimationComplete = () => {

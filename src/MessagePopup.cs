@@ -66,25 +66,27 @@ public class MessagePopup : SingletonInstance<MessagePopup>
 
     public void OnYesPressed()
     {
-        // Closes before the callback runs so it can open another message; the callbacks are
-        // cleared afterwards, so one the callback sets would also be wiped.
+        // Closes and clears the callbacks before the callback runs, so it can open another message
+        // with its own.
         Popup.ClosePopup();
 
-        if (m_onYesAction != null)
-            m_onYesAction();
-
+        System.Action onYes = m_onYesAction;
         m_onYesAction = null;
         m_onNoAction = null;
+
+        if (onYes != null)
+            onYes();
     }
 
     public void OnNoPressed()
     {
         Popup.ClosePopup();
 
-        if (m_onNoAction != null)
-            m_onNoAction();
-
+        System.Action onNo = m_onNoAction;
         m_onYesAction = null;
         m_onNoAction = null;
+
+        if (onNo != null)
+            onNo();
     }
 }

@@ -55,6 +55,11 @@ public class MusicManager : MonoBehaviour {
 		PlayMainTheme();
 	}
 
+	void OnDestroy() {
+		AudioPlayingEvent.AudioClipFadingOut -= OnAudioPlayingEventFadeOutStarted;
+		AudioPlayingEvent.AudioClipFinished -= OnAudioPlayingEventEnded;
+	}
+
 	void Update() {
 		foreach(KeyValuePair<MusicTrackType, AudioPlayingEvent> kvp in m_musicDictionary) {
 			kvp.Value.Update();
@@ -132,7 +137,7 @@ public class MusicManager : MonoBehaviour {
 		}
 
 		m_currentPlayingEvent = currentMainTheme;
-		m_currentPlayingEvent.Play(continuePrevious);
+		m_currentPlayingEvent.Play(continuePrevious, mustPlayUntilFinished);
 	}
 
 	public void StopMusic(bool immediate = false) {

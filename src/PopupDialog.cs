@@ -99,14 +99,15 @@ public class PopupDialog : MonoBehaviour {
     }
 
     /// <summary>
-    /// The callback runs before hiding, so a response that opens another dialog has its new
-    /// callback cleared right after.
+    /// The dialog hides before the callback runs, so a response that opens another dialog keeps it
+    /// and its callback.
     /// </summary>
     public void OnClickYes() {
-        if (OnClickOk != null) {
-            OnClickOk();
-        }
+        objectDelegate response = OnClickOk;
         HideDialog();
+        if (response != null) {
+            response();
+        }
     }
 
     /// <summary>

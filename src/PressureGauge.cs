@@ -111,8 +111,8 @@ public class PressureGauge : MonoBehaviour
     public float AnglePadding;
 
     /// <summary>
-    /// On the first spin the zone whose BaseMultiplier equals this is forced; BonusMultiplier is
-    /// not counted in that match.
+    /// On the first spin the zone whose shown Multiplier equals this is forced, BonusMultiplier
+    /// included.
     /// </summary>
     public int NUFTargetMultiplier = 4;
 
@@ -305,17 +305,17 @@ public class PressureGauge : MonoBehaviour
         {
             foreach(Zone z in ZoneData)
             {
-                if(z.BaseMultiplier == NUFTargetMultiplier)
+                if(z.Multiplier == NUFTargetMultiplier)
                 {
                     ChosenZone = z;
                     break;
                 }
             }
         }
-        else
+
+        // Later spins, and a first spin on a wheel with no such zone, pick at random.
+        if(ChosenZone == null)
         {
-            // If no zone matched NUFTargetMultiplier on the first spin, ChosenZone stays null and
-            // the angle line below throws.
             ChosenZone = ZoneData.GetRandom();
         }
 

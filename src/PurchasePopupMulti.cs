@@ -12,6 +12,8 @@ public class PurchasePopupMulti : PurchasePopups {
     private TweenScale _imageScale;
 
     public override void BeginAnimation(double amount) {
+        // The last call's timer would fade this one early.
+        StopAllCoroutines();
         _doLerpEnding = false;
         ResetPanel();
         ShowPopup(true);

@@ -14,6 +14,8 @@ public class PurchasePopupShares : PurchasePopups {
     private TweenScale _dataScale;
 
     public override void BeginAnimation(double amount) {
+        // A pending ending of the last count would stop this one partway.
+        StopAllCoroutines();
         if (shareExplosion != null) {
             shareExplosion.gameObject.layer = LayerMask.NameToLayer("Particle");
         }

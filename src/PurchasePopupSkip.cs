@@ -13,6 +13,8 @@ public class PurchasePopupSkip : PurchasePopups {
     private TweenScale _dataScale;
 
     public override void BeginAnimation(double amount) {
+        // A pending ending of the last count would stop this one early.
+        StopAllCoroutines();
         if (cashExplosion != null) {
             cashExplosion.gameObject.layer = LayerMask.NameToLayer("Particle");
         }

@@ -10,6 +10,8 @@ public class PurchasePopupWheel : PurchasePopups {
     private TweenScale _imageScale;
 
     public override void BeginAnimation(double amount) {
+        // The last call's timer would fade this one early.
+        StopAllCoroutines();
         _doLerpEnding = false;
         ResetPanel();
         ShowPopup(true);

@@ -11,9 +11,17 @@ public class RoomPerksController : MonoBehaviour
 	private void Awake()
 	{
         LevelUpObjectManager lum = LevelUpObjectManager.Instance;
-        // Subscribed in Awake and never removed, so data updates still arrive while disabled;
-        // OnDataChanged filters them.
+        // Subscribed in Awake and removed only in OnDestroy, so data updates still arrive while
+        // disabled; OnDataChanged filters them.
         lum.onDataUpdate += OnDataChanged;
+	}
+
+	private void OnDestroy()
+	{
+        if (LevelUpObjectManager.Instance != null)
+        {
+            LevelUpObjectManager.Instance.onDataUpdate -= OnDataChanged;
+        }
 	}
 
     private void OnEnable()

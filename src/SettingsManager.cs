@@ -113,9 +113,7 @@ public class SettingsManager : MonoBehaviour {
 
                     // the initial Investor bonus a player starts off with
                     if (setting.Equals("INITIAL_SHARE_BONUS")) {
-                        // Read as an int, so a fractional bonus from the data is not kept as a
-                        // fraction.
-                        _startingInvestorBonus = JSONTools.ReadInt(dateDictionary["Value"]);
+                        _startingInvestorBonus = JSONTools.ReadFloat(dateDictionary["Value"]);
                         // Also pushes the value into InvestorManager straight away, not just
                         // stored here.
                         InvestorManager.Instance.Bonus = _startingInvestorBonus;

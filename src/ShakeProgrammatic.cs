@@ -26,6 +26,8 @@ public class ShakeProgrammatic : MonoBehaviour
         Shaking = false;
         CurrShakeIntensity = 0f;
         CurrShakeDecay = 0f;
+        // staticZ pins z to the snapshot, so it starts from where the object stands.
+        OriginalPos = transform.position;
     }
 
     void Update()

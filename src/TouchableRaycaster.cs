@@ -151,8 +151,9 @@ public class TouchableRaycaster : GraphicRaycaster
         {
             Graphic graphic = touchables[i];
 
-            // Depth -1 marks a graphic not yet drawn by a canvas.
-            if (graphic.depth == -1 || !graphic.raycastTarget)
+            // Depth -1 marks a graphic not yet drawn by a canvas. Touchables of other canvases are
+            // left to their own raycasters.
+            if (graphic.depth == -1 || !graphic.raycastTarget || graphic.canvas != canvas)
                 continue;
 
             if (!RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, pointerPosition, eventCamera))

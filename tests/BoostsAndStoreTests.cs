@@ -119,6 +119,11 @@ public class BoostsAndStoreTests
             Assert.Equal(930, Game.CurrentGoldTotal);
             Assert.Contains("GoldLabel \"930\"", game.Run("show HUD/Gold"));
             Assert.DoesNotContain("BoosterBooster", game.Run("show Popups/Shop/Boosts"));
+
+            // The first spin on the 4x wheel lands on the zone that shows 4x.
+            game.Run("send WheelButton OnPointerClick", "wait 1", "send SpinButton OnPointerClick", "wait 7");
+            Assert.Contains("Multiplier \"4<size=30>x</size>\"", game.Run("show Popups/Wheel/Gauge/Segment2"));
+            Assert.Equal(4, AdBoostManager.Instance.CurrentMultiplier);
         }
     }
 

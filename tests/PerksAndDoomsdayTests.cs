@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using MelriLor.Core.Storage;
+using MiniJsonEL;
 using Xunit;
 
 public class PerksAndDoomsdayTests
@@ -61,7 +65,13 @@ public class PerksAndDoomsdayTests
             double cash = Game.CurrentCashLerpTotal - Game.LifeTimeEarnings;
 
             game.Run("send PerksButton OnPointerClick", "wait 1");
-            for (int i = 0; i < 3; i++)
+            // The bought perk's cell slides away for a third of a second, the list's layout held meanwhile.
+            var layout = UpgradesManager.Instance.listController.GetComponent<UnityEngine.UI.VerticalLayoutGroup>();
+            game.Run("send Perk0/BuyButton OnPointerClick", "wait 0.25");
+            Assert.False(layout.enabled);
+            game.Run("wait 0.75");
+            Assert.True(layout.enabled);
+            for (int i = 1; i < 3; i++)
             {
                 game.Run("send Perk0/BuyButton OnPointerClick", "wait 1");
             }
@@ -162,6 +172,19 @@ public class PerksAndDoomsdayTests
             Assert.Equal(7, investors.CurrentInvestorTotal);
             Assert.Equal(0, Multiplier(ClickerConstants.TopicType.Poker, ClickerConstants.UpgradeType.Game));
             Assert.Equal(0, Multiplier(ClickerConstants.TopicType.All, ClickerConstants.UpgradeType.Game));
+
+            // Each mutant perk is saved under its id: read back in another order, the same two are bought.
+            game.Run("quit");
+            var state = (Dictionary<string, object>)Json.Deserialize((string)KeyValueStorage.GetValue("SavedState", string.Empty));
+            var investorData = (Dictionary<string, object>)state["InvestorData"];
+            var perks = (Dictionary<string, object>)investorData["InvestorUpgrades"];
+            investorData["InvestorUpgrades"] = perks.Reverse().ToDictionary(perk => perk.Key, perk => perk.Value);
+            KeyValueStorage.SetValue("SavedState", Json.Serialize(state));
+            KeyValueStorage.Flush();
+            game.Start();
+            Assert.Equal(3, InvestorManager.Instance.Bonus);
+            Assert.Equal(200, Multiplier(ClickerConstants.TopicType.Slots, ClickerConstants.UpgradeType.Profit));
+            Assert.Equal(0, Multiplier(ClickerConstants.TopicType.Poker, ClickerConstants.UpgradeType.Game));
         }
     }
 }

@@ -51,6 +51,16 @@ public class PresentsTutorialsTests
                 Assert.True(presents[1] == null);
                 Assert.Equal(1, AchievementManager.Instance.NumCreaturesSquashed);
                 Assert.Equal(2, LivePresents().Length);
+
+                // While the sheet's cash prize is zero no present comes, and none keeps its slot:
+                // back at 30, the slots fill again.
+                game.Run("wait 1");
+                FairieManager.Instance.LoadFromParse(CashGranted(0));
+                game.Run("wait 25");
+                Assert.Empty(LivePresents());
+                FairieManager.Instance.LoadFromParse(CashGranted(30));
+                game.Run("wait 1");
+                Assert.Equal(2, LivePresents().Length);
             }
         });
         Assert.Contains("Achievements: Achievement_SquashCreatures 4%", log);
@@ -168,6 +178,18 @@ public class PresentsTutorialsTests
             Assert.DoesNotContain("(Clone)", normal);
             Assert.Contains("Skin", normal);
 
+            // A node missing from the rig is passed over; a sibling whose name begins with the last
+            // node's name is found beside it, not under it.
+            Transform head = builder.Root.Find("Body/Head");
+            var ring = new GameObject("NoseRing");
+            ring.transform.SetParent(head, false);
+            var definition = ScriptableObject.CreateInstance<CharacterDefinition>();
+            definition.ActiveNodes = new List<string> { "Rig", "Rig/Body", "Rig/Body/Head", "Rig/Body/Head/Visor", "Rig/Body/Head/Nose", "Rig/Body/Head/NoseRing" };
+            builder.Build(definition);
+            Assert.True(head.Find("Nose").gameObject.activeSelf);
+            Assert.True(ring.activeSelf);
+            Assert.False(head.Find("GasMask").gameObject.activeSelf);
+
             var played = new List<string>();
             for (int i = 0; i < 5; i++)
             {
@@ -182,6 +204,11 @@ public class PresentsTutorialsTests
             Assert.Equal(new[] { "Character0_line_0", "Character0_line_1" }, played.Skip(2).Take(2));
             Assert.StartsWith("Character0_vox_", played[4]);
         }
+    }
+
+    static List<object> CashGranted(double value)
+    {
+        return new List<object> { new Dictionary<string, object> { { "Fairie", "CashGranted" }, { "Value", value } } };
     }
 
     static void BuyRooms(GameSession game, int first, int end)

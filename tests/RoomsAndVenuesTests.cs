@@ -112,6 +112,12 @@ public class RoomsAndVenuesTests
             Assert.Equal(0, venues.CurrentIndex);
             game.Run("swipe left", "wait 1", "swipe left", "wait 1");
             Assert.Equal(2, venues.CurrentIndex);
+
+            // A reset (the doomsday's) leaves the first venue alone on show; the next one shows as it
+            // slides in.
+            Game.ResetGameData();
+            game.Run("wait 1", "send HUD/VenueSelector ShiftRight", "wait 0.1");
+            Assert.True(venues.transform.GetChild(1).gameObject.activeSelf);
         }
     }
 

@@ -258,6 +258,9 @@ public class SaveSettingsLocalisationTests
             Assert.Contains("CashSuffix \"Billion\"", hud);
             Assert.Equal("2.50 Qa", ClickerHelpers.PrettyPrintDouble(2.5e15, 2, true));
             Assert.Equal("1h 02m", ClickerHelpers.DoubleToTime(3725));
+            // Only decimals that are all zeros are dropped.
+            Assert.Equal("1,005", ClickerHelpers.PrettyPrintDoubleStripZeroes(1005));
+            Assert.Equal("12.005", ClickerHelpers.PrettyPrintDoubleStripZeroes(12.005, 3));
 
             // A key missing from the sheet gives its default text.
             Assert.Equal("Default text", LocalizationManager.Instance.GetLocalizedText("Not_In_The_Sheet", "Default text"));

@@ -51,6 +51,11 @@ namespace Achievements
             ClickerGameController.ApplicationActiveEvent += OnApplicationActive;
         }
 
+        private void OnDestroy()
+        {
+            ClickerGameController.ApplicationActiveEvent -= OnApplicationActive;
+        }
+
         private void OnApplicationActive()
         {
             Active = true;

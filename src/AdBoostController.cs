@@ -54,7 +54,7 @@ public class AdBoostController : MonoBehaviour {
             OnCloseClicked();
             // Index 1 of the UI controller's buttons must be the push-notification toggle's
             // launcher.
-            PopupLauncher pushNotificationsTogglePopupLauncher = ClickerGameController.Instance._clickerUIController.Buttons[1];
+            PopupLauncher pushNotificationsTogglePopupLauncher = ClickerGameController.Instance._clickerUIController.Buttons[(int)ClickerUIController.ClickerButtonType.AdBoost];
             pushNotificationsTogglePopupLauncher.Button.isOn = false;
         }
     }

@@ -88,19 +88,19 @@ public class ClickerUIController : MonoBehaviour
         bool doomsdayShown = tutorialMgr.IsComplete(Tutorial.TutorialType.DoomsdayIntro);
         // Each index here must match the ClickerButtonType order. Settings is unlocked by a
         // finished tutorial, not by an unlockable.
-        Buttons[0].Button.interactable = doomsdayShown;
+        Buttons[(int)ClickerButtonType.Settings].Button.interactable = doomsdayShown;
 
         bool pressureGaugeShown = tutorialMgr.IsUnlocked(TutorialManager.Unlockable.PressureGaugeScreen);
-        Buttons[1].Button.interactable = pressureGaugeShown;
+        Buttons[(int)ClickerButtonType.AdBoost].Button.interactable = pressureGaugeShown;
        
         bool upgradesShown = tutorialMgr.IsUnlocked(TutorialManager.Unlockable.UpgradesScreen);
-        Buttons[2].Button.interactable = upgradesShown;
+        Buttons[(int)ClickerButtonType.Upgrades].Button.interactable = upgradesShown;
 
         bool doomsdayAndShopShown = tutorialMgr.IsUnlocked(TutorialManager.Unlockable.DoomsdayScreen);
-        Buttons[3].Button.interactable = doomsdayAndShopShown;
+        Buttons[(int)ClickerButtonType.Shares].Button.interactable = doomsdayAndShopShown;
 
         bool shopShown = tutorialMgr.IsUnlocked(TutorialManager.Unlockable.ShopScreen);
-        Buttons[4].Button.interactable = shopShown;
+        Buttons[(int)ClickerButtonType.IAP].Button.interactable = shopShown;
 
         bool enviromentShown = tutorialMgr.IsUnlocked(TutorialManager.Unlockable.Enviroments);
         ClickerGameController.Instance.arrowSelector.gameObject.SetActive(enviromentShown);
@@ -208,12 +208,12 @@ public class ClickerUIController : MonoBehaviour
 
     public void OpenDoomsdayPopup()
     {
-        Buttons[3].OpenPopup();
+        Buttons[(int)ClickerButtonType.Shares].OpenPopup();
     }
 
     public void OpenIAPStore() 
     {
-        Buttons[4].OpenPopup();
+        Buttons[(int)ClickerButtonType.IAP].OpenPopup();
     }
 
     /// <summary>

@@ -52,10 +52,9 @@ public class AdBoostController : MonoBehaviour {
         if (tutorial.Type == Tutorial.TutorialType.EnableNotifications)
         {
             OnCloseClicked();
-            // Index 1 of the UI controller's buttons must be the push-notification toggle's
-            // launcher.
-            PopupLauncher pushNotificationsTogglePopupLauncher = ClickerGameController.Instance._clickerUIController.Buttons[(int)ClickerUIController.ClickerButtonType.AdBoost];
-            pushNotificationsTogglePopupLauncher.Button.isOn = false;
+            // Index 1 of the UI controller's buttons must be the ad boost button's launcher.
+            PopupLauncher adBoostPopupLauncher = ClickerGameController.Instance._clickerUIController.Buttons[(int)ClickerUIController.ClickerButtonType.AdBoost];
+            adBoostPopupLauncher.Button.isOn = false;
         }
     }
 
@@ -99,9 +98,9 @@ public class AdBoostController : MonoBehaviour {
     {
         // Only one of the two buttons is shown: the spin button while a spin is owed, otherwise
         // the watch-ad button.
-        bool spinning = SpinAvailable;
-        SpinButton.gameObject.SetActive(spinning);
-        WatchAdButton.gameObject.SetActive(!spinning);
+        bool canSpin = SpinAvailable;
+        SpinButton.gameObject.SetActive(canSpin);
+        WatchAdButton.gameObject.SetActive(!canSpin);
         RefreshVideoUI();
         PressureGauge.SetWheelType();
     }

@@ -849,8 +849,8 @@ public sealed class ClickerGameController : MonoBehaviour
     {
         ClickerNotifications.CancelAllNotifications ();
         
-        ClickerNotifications.CancelNotification (0);
-        ClickerNotifications.CancelNotification (1);
+        ClickerNotifications.CancelNotification ((int)ClickerConstants.NotificationType.DailyReminder);
+        ClickerNotifications.CancelNotification ((int)ClickerConstants.NotificationType.AdBoostReminder);
         
         long hours = 32 + UnityEngine.Random.Range(0, 3);
         long minutes = UnityEngine.Random.Range(0, 30);
@@ -875,10 +875,10 @@ public sealed class ClickerGameController : MonoBehaviour
             int multiplierIndex = dt <= nextDayTime ? 1 : 2;
             int dailyIndex = dt > nextDayTime ? 1 : 2;
             
-            ClickerNotifications.ScheduleNotification (multiplierTitle, multiplierMessage, dt, 1, multiplierAgeRating, multiplierIndex);
-            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, 0, multiplierAgeRating, dailyIndex);
+            ClickerNotifications.ScheduleNotification (multiplierTitle, multiplierMessage, dt, (int)ClickerConstants.NotificationType.AdBoostReminder, multiplierAgeRating, multiplierIndex);
+            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, (int)ClickerConstants.NotificationType.DailyReminder, multiplierAgeRating, dailyIndex);
         } else {
-            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, 0, -1, 1);
+            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, (int)ClickerConstants.NotificationType.DailyReminder, -1, 1);
         }
         
     }

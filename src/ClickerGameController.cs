@@ -864,19 +864,19 @@ public sealed class ClickerGameController : MonoBehaviour
         string dailyTitle = LocalizationManager.Instance.GetLocalizedText ("Notification_Daily_Title", "Doomsday Clicker");
         string dailyMessageShort = LocalizationManager.Instance.GetLocalizedText ("Notification_Daily_Message", "Hey Boss, your profits are piling up! Come see!");
         if (delaySeconds > 0) {
-            DateTime dt = DateTime.Now.AddSeconds (delaySeconds);
+            DateTime boostEndTime = DateTime.Now.AddSeconds (delaySeconds);
 
             string multiplierTitle = LocalizationManager.Instance.GetLocalizedText ("Notification_Multiplier_Title", "Doomsday Clicker");
             string multiplierMessage = LocalizationManager.Instance.GetLocalizedText ("Notification_Multiplier_Message", "Your Supercharger is out of juice. Kick it back into gear!");
 
-            int multiplierAgeRating = 0;
+            int androidCode = 0;
             // Whichever of the two reminders fires first gets index 1 and the later one gets index
             // 2.
-            int multiplierIndex = dt <= nextDayTime ? 1 : 2;
-            int dailyIndex = dt > nextDayTime ? 1 : 2;
+            int multiplierIndex = boostEndTime <= nextDayTime ? 1 : 2;
+            int dailyIndex = boostEndTime > nextDayTime ? 1 : 2;
             
-            ClickerNotifications.ScheduleNotification (multiplierTitle, multiplierMessage, dt, (int)ClickerConstants.NotificationType.AdBoostReminder, multiplierAgeRating, multiplierIndex);
-            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, (int)ClickerConstants.NotificationType.DailyReminder, multiplierAgeRating, dailyIndex);
+            ClickerNotifications.ScheduleNotification (multiplierTitle, multiplierMessage, boostEndTime, (int)ClickerConstants.NotificationType.AdBoostReminder, androidCode, multiplierIndex);
+            ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, (int)ClickerConstants.NotificationType.DailyReminder, androidCode, dailyIndex);
         } else {
             ClickerNotifications.ScheduleNotification (dailyTitle, dailyMessageShort, nextDayTime, (int)ClickerConstants.NotificationType.DailyReminder, -1, 1);
         }

@@ -58,15 +58,15 @@ public class AboutController : MonoBehaviour
 	
 	public void OnGameCenterClicked()
 	{
-		ShowAcheivementsUI();
+		ShowAchievementsUI();
 	}
 
 	public void OnGooglePlayClicked()
 	{
-		ShowAcheivementsUI();
+		ShowAchievementsUI();
 	}
 	
-	private void ShowAcheivementsUI()
+	private void ShowAchievementsUI()
 	{
 		// A signed-in player goes straight to the achievements screen.
 		if ( Social.localUser.authenticated )

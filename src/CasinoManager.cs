@@ -108,22 +108,22 @@ public class CasinoManager : MonoBehaviour
 		}
 	}
 	
-	public void OnCasinoPurchase(CasinoController levelupController )
+	public void OnCasinoPurchase(CasinoController casinoController )
 	{
 		ClickerGameController gameController = ClickerGameController.Instance;
 		
 		// Saved before the grid and buy multiplier are updated.
 		gameController.SaveData();
 		
-		Casino casino = levelupController.Casino;
-		levelupController.UpdateGrid( false );
+		Casino casino = casinoController.Casino;
+		casinoController.UpdateGrid( false );
         Debug.Log("Purchasing: " + casino.CasinoName);
 
 		gameController.ForceBuyMulitplierUpdate();
 
 		if ( casinoControllers != null ) 
 		{
-            int index = casinoControllers.IndexOf( levelupController );
+            int index = casinoControllers.IndexOf( casinoController );
 			if ( index >= 0 ) 
 			{
 				// Analytics uses 1-based venue numbers.

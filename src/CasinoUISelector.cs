@@ -21,10 +21,10 @@ public class CasinoUISelector : MonoBehaviour {
 		{
 			// Clamping keeps the neighbours in range at either end. With 5 casinos and
 			// CurrentIndex 0, prevIndex is 0 (the current casino) and nextIndex is 1.
-			int length = casinoControllers.Count - 1;
+			int lastIndex = casinoControllers.Count - 1;
 
-			int prevIndex = Mathf.Clamp(ScrollingContent.CurrentIndex - 1, 0, length);
-			int nextIndex = Mathf.Clamp(ScrollingContent.CurrentIndex + 1, 0, length);
+			int prevIndex = Mathf.Clamp(ScrollingContent.CurrentIndex - 1, 0, lastIndex);
+			int nextIndex = Mathf.Clamp(ScrollingContent.CurrentIndex + 1, 0, lastIndex);
 
 			var previousCasino = casinoControllers[prevIndex].Casino;
 			var nextCasino = casinoControllers[nextIndex].Casino;

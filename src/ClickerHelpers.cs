@@ -361,8 +361,7 @@ public static class ClickerHelpers
             }
         }
 
-        string[] components = { displayNumber, suffixString };
-        return components;
+        return new string[] { displayNumber, suffixString };
     }
 
     public static bool TryParseEnum<TEnum>(string value, out TEnum result)

@@ -25,12 +25,10 @@ public class ClickerNotifications : MonoBehaviour
     
     public static void ScheduleNotification(string title, string message, System.DateTime fireTimestamp, int requestCode, int androidCode = -1, int badgeNumber = 1)
     {
-        string prefixedMessage = message;
-        
         LocalNotification.Builder builder = new LocalNotification.Builder();
         builder.SetID(requestCode);
         builder.SetTitle(title);
-        builder.SetMessage(prefixedMessage);
+        builder.SetMessage(message);
         // This names a notification icon resource that must exist in the platform build.
         builder.SetIcon("tir_notification_icon");
         builder.SetScheduledTime(fireTimestamp);

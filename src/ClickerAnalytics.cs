@@ -249,10 +249,10 @@ public class ClickerAnalytics : MonoBehaviour {
 				if (LevelUpObjectManager.Instance.listControllers[i].Items != null) {
 					List<IListItem> items = LevelUpObjectManager.Instance.listControllers[i].Items;
 					for (int j = 0; j < items.Count; j++) {
-						LevelupObjectController go = (LevelupObjectController)items[j];
-						if(go.IsPurchased) {
+						LevelupObjectController levelupObject = (LevelupObjectController)items[j];
+						if(levelupObject.IsPurchased) {
 							maxUnlockedRoom++;
-							levelups.Add(go.CurrentGameLevel.level.ToString());
+							levelups.Add(levelupObject.CurrentGameLevel.level.ToString());
 						} else {
 							levelups.Add("-1");
 						}
@@ -284,9 +284,9 @@ public class ClickerAnalytics : MonoBehaviour {
 		ae.AddString("Mutant Perk Unlocks", string.Join(",",levelups.ToArray()) );
 		
 		levelups = new List<string>();
-		ItemListController list2 = ShopManager.Instance.listController;
-		if (list2 != null && list2.Items != null) {
-			List<IListItem> items = list2.Items;
+		ItemListController shopList = ShopManager.Instance.listController;
+		if (shopList != null && shopList.Items != null) {
+			List<IListItem> items = shopList.Items;
 			for (int i = 0; i < items.Count; i++) {
 				Value result;
 				// The keys are 1-based to match the position passed to ReportGoldShopPurchase.
@@ -490,9 +490,9 @@ public class ClickerAnalytics : MonoBehaviour {
 				if (LevelUpObjectManager.Instance.listControllers[i].Items != null) {
 					List<IListItem> items = LevelUpObjectManager.Instance.listControllers[i].Items;
 					for (int j = 0; j < items.Count; j++) {
-						LevelupObjectController go = (LevelupObjectController)items[j];
+						LevelupObjectController levelupObject = (LevelupObjectController)items[j];
 						gameloc++;
-						if(go.Equals(currentLevelupObject)) {
+						if(levelupObject.Equals(currentLevelupObject)) {
 							found = true;
 							break;
 						}

@@ -197,32 +197,32 @@ public static class ClickerHelpers
         }
     }
 
-    public static string PrettyPrintCash(double a, int precision = 2)
+    public static string PrettyPrintCash(double amount, int precision = 2)
     {
-        return PrettyPrintDouble(a, precision);
+        return PrettyPrintDouble(amount, precision);
     }
 
-    public static string PrettyPrintQuantity(double a, string item, int precision = 2)
+    public static string PrettyPrintQuantity(double amount, string item, int precision = 2)
     {
-        return PrettyPrintDouble(a, precision) + " " + item;
+        return PrettyPrintDouble(amount, precision) + " " + item;
     }
 
-    public static string PrettyPrintDouble(double a, int precision = 2, bool shortSuffix=false)
+    public static string PrettyPrintDouble(double amount, int precision = 2, bool shortSuffix=false)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision, shortSuffix);
         return (components[0] + " " + components[1]).Trim();
     }
 
-    public static string PrettyPrintDoubleStripZeroes(double a, int precision = 2, bool shortSuffix=false)
+    public static string PrettyPrintDoubleStripZeroes(double amount, int precision = 2, bool shortSuffix=false)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision, shortSuffix);
         return (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
     }
 
     [System.Obsolete("This is deprecated. Use the UGUI method")]
-    public static void PrettyPrintDoubleWithTwoLabels(double a, UILabel amountLabel, UILabel suffixLabel, int precision = 2)
+    public static void PrettyPrintDoubleWithTwoLabels(double amount, UILabel amountLabel, UILabel suffixLabel, int precision = 2)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision);
         if (amountLabel != null)
             amountLabel.text = components[0].Trim();
         if (suffixLabel != null)
@@ -230,40 +230,40 @@ public static class ClickerHelpers
     }
 
     [System.Obsolete("This is deprecated. Use the UGUI method")]
-    public static void PrettyPrintDoubleWithLabel(double a, UILabel amountLabel, int precision = 2)
+    public static void PrettyPrintDoubleWithLabel(double amount, UILabel amountLabel, int precision = 2)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision);
         if (amountLabel != null)
             amountLabel.text = (components[0] + " " + components[1]).Trim();
     }
 
     [System.Obsolete("This is deprecated. Use the UGUI method")]
-    public static void PrettyPrintDoubleWithLabelStrippingZeros(double a, UILabel amountLabel, int precision = 2)
+    public static void PrettyPrintDoubleWithLabelStrippingZeros(double amount, UILabel amountLabel, int precision = 2)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision);
         if (amountLabel != null)
             amountLabel.text = (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
     }
 
-    public static void PrettyPrintDoubleWithTwoLabels(double a, UnityEngine.UI.Text amountLabel,UnityEngine.UI.Text suffixLabel, int precision = 2)
+    public static void PrettyPrintDoubleWithTwoLabels(double amount, UnityEngine.UI.Text amountLabel,UnityEngine.UI.Text suffixLabel, int precision = 2)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision,false);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision,false);
         if (amountLabel != null)
             amountLabel.text = components[0].Trim();
         if (suffixLabel != null)
             suffixLabel.text = components[1].Trim();
     }
 
-    public static void PrettyPrintDoubleWithLabel(double a, UnityEngine.UI.Text amountLabel, int precision = 2, bool shortSuffix = false)
+    public static void PrettyPrintDoubleWithLabel(double amount, UnityEngine.UI.Text amountLabel, int precision = 2, bool shortSuffix = false)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision, shortSuffix);
         if (amountLabel != null)
             amountLabel.text = (components[0] + " " + components[1]).Trim();
     }
 
-    public static void PrettyPrintDoubleWithLabelStrippingZeros(double a, UnityEngine.UI.Text amountLabel, int precision = 2, bool shortSuffix = false)
+    public static void PrettyPrintDoubleWithLabelStrippingZeros(double amount, UnityEngine.UI.Text amountLabel, int precision = 2, bool shortSuffix = false)
     {
-        string[] components = ClickerDoubleFormattedComponents(a, precision, shortSuffix);
+        string[] components = ClickerDoubleFormattedComponents(amount, precision, shortSuffix);
         if (amountLabel != null)
         {
             amountLabel.text = (StripZeroDecimals(components[0]) + " " + components[1]).Trim();
@@ -289,7 +289,7 @@ public static class ClickerHelpers
     /// Returns {number, suffix}. The suffix is empty below one million. Callers join the two with a
     /// space and trim.
     /// </summary>
-    public static string[] ClickerDoubleFormattedComponents(double a, int precision = 2,bool shortSuffix = false)
+    public static string[] ClickerDoubleFormattedComponents(double amount, int precision = 2,bool shortSuffix = false)
     {
         // handle number formatting
         string displayNumber = string.Empty;
@@ -300,19 +300,19 @@ public static class ClickerHelpers
 
         // Below 1e6 the caller's precision applies. Above it the display is always fixed at two
         // decimals.
-        if (a < 1e6)
+        if (amount < 1e6)
         {
-            displayNumber = a.ToString(formatString,culture);
+            displayNumber = amount.ToString(formatString,culture);
             suffixString = string.Empty;
         }
-        else if (a < 1e111)
+        else if (amount < 1e111)
         {
             formatString = "N2";
 
             // "e4" always gives a three-digit exponent such as "1.2346e+007". It is formatted
             // without a culture so the mantissa uses a dot, and splitting on "e+" assumes a
             // non-negative exponent.
-            string doubleString = a.ToString("e4");
+            string doubleString = amount.ToString("e4");
             string[] split = doubleString.Split(new string[] { "e+" }, StringSplitOptions.None);
             double doubleComponent = Convert.ToDouble(split[0]);
             int expComponent = Convert.ToInt32(split[1]);
@@ -333,7 +333,7 @@ public static class ClickerHelpers
         }
         else
         {
-            string doubleString = a.ToString("e2",culture);
+            string doubleString = amount.ToString("e2",culture);
             string[] split = doubleString.Split(new string[] { "e+" }, StringSplitOptions.None);
             // Infinity and NaN contain no "e+", so they land in the else branch and come back as
             // an empty number and suffix.

@@ -423,15 +423,15 @@ public class FairieManager : MonoBehaviour
                     var fairie = data["Fairie"].ToString();
                     if (fairie.Equals("CashPrizePercent"))
                     {
-                        m_prizePercents[0] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizePercents[CashPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                     if (fairie.Equals("SharePrizePercent"))
                     {
-                        m_prizePercents[1] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizePercents[SharesPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                     if (fairie.Equals("GoldPrizePercent"))
                     {
-                        m_prizePercents[2] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizePercents[GoldPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                     if (fairie.Equals("MinPrizeTime"))
                     {
@@ -455,15 +455,15 @@ public class FairieManager : MonoBehaviour
                     }
                     if (fairie.Equals("CashGranted"))
                     {
-                        m_prizeAmounts[0] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizeAmounts[CashPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                     if (fairie.Equals("SharesGranted"))
                     {
-                        m_prizeAmounts[1] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizeAmounts[SharesPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                     if (fairie.Equals("GoldGranted"))
                     {
-                        m_prizeAmounts[2] = JSONTools.ReadFloat(data["Value"]);
+                        m_prizeAmounts[GoldPrize] = JSONTools.ReadFloat(data["Value"]);
                     }
                 }
             }

@@ -118,7 +118,7 @@ public class EnvironmentSelector : MonoBehaviour
                     if (OverlayTemplates[i] != null)
                     {
                         Transform          locator = rooms[i].EnvironmentOverlay;
-                        GameObject     overlay = GameObject.Instantiate(OverlayTemplates[i]) as GameObject;
+                        GameObject     overlay = GameObject.Instantiate(OverlayTemplates[i]);
                         overlay.transform.SetParent(locator, false);
 
                         EnvironmentOverlay   comp = overlay.GetComponent<EnvironmentOverlay>();
@@ -164,7 +164,7 @@ public class EnvironmentSelector : MonoBehaviour
 		ClickerHelpers.DestroyObject(current);
         if (template != null && locator != null)
         {
-            current = GameObject.Instantiate(template) as GameObject;
+            current = GameObject.Instantiate(template);
             // DontSave keeps editor-built instances out of the saved scene.
             current.hideFlags = HideFlags.DontSave;
             current.transform.SetParent(locator, false);

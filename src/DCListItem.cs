@@ -71,8 +71,7 @@ public class DCListItem : IListItem
 
       if (data.ContainsKey("Cost"))
       {
-        Double cost = JSONTools.ReadDouble(data["Cost"]);
-        Price = cost;
+        Price = JSONTools.ReadDouble(data["Cost"]);
       }
 
       if (data.ContainsKey("CashType"))

@@ -110,8 +110,7 @@ public abstract class DCListObjectController : MonoBehaviour, IListItem
 
       if (data.ContainsKey("Amount"))
       {
-        Double dbl = JSONTools.ReadDouble(data["Amount"]);
-        m_amount = dbl;
+        m_amount = JSONTools.ReadDouble(data["Amount"]);
       }
 
       if (DescriptionLabel != null && data.ContainsKey("Description"))
@@ -132,8 +131,7 @@ public abstract class DCListObjectController : MonoBehaviour, IListItem
 
       if (data.ContainsKey("Cost"))
       {
-        Double cost = JSONTools.ReadDouble(data["Cost"]);
-        m_price = cost;
+        m_price = JSONTools.ReadDouble(data["Cost"]);
       }
 
       if (data.ContainsKey("CashType"))
@@ -284,8 +282,7 @@ public abstract class DCListObjectController : MonoBehaviour, IListItem
   void SetCellActivity()
   {
     // Shown only when not purchased and allowed to be shown.
-    bool make = !m_isPurchased && m_canBeShown;
-    gameObject.SetActive(make);
+    gameObject.SetActive(!m_isPurchased && m_canBeShown);
   }
 
   public bool IsAvailableForPurchase()

@@ -42,8 +42,7 @@ public class DebugMenu : MonoBehaviour
     // Multiplier 0..1 maps to exponent 0..3. For example, multiplier 1 with slider 5 gives 10^3 ×
     // 5 = 5000.
     double mul = m_coinMultiplier.value * 3.0;
-    double val = Math.Pow(10, mul) * m_coinSlider.value;
-    return val;
+    return Math.Pow(10, mul) * m_coinSlider.value;
   }
 
   public void SliderValueChanged()

@@ -13,12 +13,12 @@ public class DoomsdayScreenPreloader : MonoBehaviour
 		if (popup != null)
 		{
 			var preloader = this.gameObject.AddComponent<Preloader>();
-			var investors = popup.GetComponent<DoomsdayScreenController>();
+			var doomsdayScreen = popup.GetComponent<DoomsdayScreenController>();
 			
 			// The NUF template is not in this list and so is not preloaded.
-			for (int i = 0; i < investors.ApocalypseTemplates.Length; i++)
+			for (int i = 0; i < doomsdayScreen.ApocalypseTemplates.Length; i++)
 			{
-				preloader.Add(investors.ApocalypseTemplates[i]);
+				preloader.Add(doomsdayScreen.ApocalypseTemplates[i]);
 			}
 			
 			preloader.Load();

@@ -217,14 +217,14 @@ public class DCListController : ItemListController {
   /// </summary>
   public bool IsLastObject ()
   {
-    int num = 0;
+    int activeCount = 0;
     for (int i = 0; i < transform.childCount; i++) {
       if (transform.GetChild (i).gameObject.activeInHierarchy) {
-        num++;
+        activeCount++;
       }
     }
 
-    return num == 1;
+    return activeCount == 1;
   }
 
   /// <summary>

@@ -153,10 +153,10 @@ public class GameLoader : MelriLor.Core.Singleton<GameLoader>
         RefreshLoadingState();
     }
 
-    void	OnRemoteConfigLoaded(string rcd)
+    void	OnRemoteConfigLoaded(string json)
     {
 	    m_remoteConfigDataLoaded	= true;
-	    m_remoteConfigJson			= rcd;
+	    m_remoteConfigJson			= json;
     }
 
     /// <summary>
@@ -200,14 +200,14 @@ public class GameLoader : MelriLor.Core.Singleton<GameLoader>
 			for (int row = 1; row < table.Count; ++row)
 			{
 				List<object>	cells = table[row] as List<object>;
-				var				dico = new Dictionary<string, object>();
+				var				rowData = new Dictionary<string, object>();
 				// Cells map to headers by column; a row longer than the header row throws.
 				for (int column = 0; column < cells.Count; ++column)
 				{
 					string	header = headers[column].ToString();
-					dico.Add(header, cells[column]);
+					rowData.Add(header, cells[column]);
 				}
-				rows.Add(dico);
+				rows.Add(rowData);
 			}
 			m_gameConfigData.Add((WorksheetData["name"]).ToString(), rows);
 		}

@@ -86,7 +86,7 @@ public sealed class InvestorManager : MonoBehaviour
 		get
 		{
 			if(_instance == null)
-				_instance = GameObject.FindObjectOfType<InvestorManager>() as InvestorManager;
+				_instance = GameObject.FindObjectOfType<InvestorManager>();
 			return _instance;
 		}
 	}

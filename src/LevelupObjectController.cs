@@ -376,7 +376,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
                 var type = data["Games"].ToString();
 
                 _itemName = ObjectId + "_Games";
-                _itemTopic = (ClickerConstants.TopicType)(int)Enum.Parse(typeof(ClickerConstants.TopicType), type);
+                _itemTopic = (ClickerConstants.TopicType)Enum.Parse(typeof(ClickerConstants.TopicType), type);
                 Refresh();
             }
 
@@ -386,7 +386,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
                 object sound = Enum.Parse(typeof(ClickerSound), value);
                 if (sound != null)
                 {
-                    _roomPurchaseSound = (ClickerSound)(int)sound;
+                    _roomPurchaseSound = (ClickerSound)sound;
                 }
             }
         }

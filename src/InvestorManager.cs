@@ -285,7 +285,7 @@ public sealed class InvestorManager : MonoBehaviour
 	/// </summary>
 	private void CalculateNewInvestors()
 	{
-		if( ClickerGameController.Instance.CurrentCashTotal <= 4 )
+		if( ClickerGameController.Instance.CurrentCashTotal <= ClickerGameController.StartingCashAmount )
 		{ 
 			InvestorsGainedOnRestart = 0;
 			return;

@@ -34,12 +34,11 @@ public class InvestorObjectController : MonoBehaviour, IListItem
 		get{return Investor.IsPurchasable && Investor.IsUnlocked;}
 		set
 		{
-			bool val = value;
-			if(val != _isPurchaseable)
+			if(value != _isPurchaseable)
 			{
-				ShowPurchaseableImage(val);
+				ShowPurchaseableImage(value);
 			}
-			_isPurchaseable = val;
+			_isPurchaseable = value;
 		}
 	}
 	
@@ -165,8 +164,7 @@ public class InvestorObjectController : MonoBehaviour, IListItem
 	{
 		if(buyButton != null)
 		{
-			string imageName = show ? purchaseableImageName : unpurchaseableImageName;
-			buyButton.spriteName = imageName;
+			buyButton.spriteName = show ? purchaseableImageName : unpurchaseableImageName;
 			if(buyButton.transform.GetComponent<Collider>() != null)
 				buyButton.transform.GetComponent<Collider>().enabled = show;
 		}

@@ -14,8 +14,7 @@ public class JSONTools {
 		{
 			if ( obj.GetType() == typeof(string) ) 
 			{
-				object str = MiniJsonEL.Json.Deserialize( obj as string );
-				return str as List<object>;
+				return MiniJsonEL.Json.Deserialize( obj as string ) as List<object>;
 			}
 			return obj as List<object>;
 		}

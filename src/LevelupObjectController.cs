@@ -348,22 +348,19 @@ public class LevelupObjectController : MonoBehaviour, IListItem
 
             if (data.ContainsKey("StartingPrice"))
             {
-                double price = JSONTools.ReadDouble(data["StartingPrice"]);
-                StartingPrice = price;
+                StartingPrice = JSONTools.ReadDouble(data["StartingPrice"]);
                 _currentBasePrice = StartingPrice;
             }
 
             if (data.ContainsKey("StartingTime"))
             {
-                double time = JSONTools.ReadDouble(data["StartingTime"]);
-	            _startingTimer = time;
+                _startingTimer = JSONTools.ReadDouble(data["StartingTime"]);
                 _currentTimer = _startingTimer;
             }
 
             if (data.ContainsKey("StartingValue"))
             {
-                double value = JSONTools.ReadDouble(data["StartingValue"]);
-                StartingValue = value;
+                StartingValue = JSONTools.ReadDouble(data["StartingValue"]);
             }
 
             if (data.ContainsKey("Inflation"))
@@ -1068,8 +1065,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
 
         // Throws if the manager returns no levels. It assumes at least the starting level is
         // always listed.
-        var gameLevelLast = gameLevels[gameLevels.Count - 1];
-        CurrentGameLevel = gameLevelLast;
+        CurrentGameLevel = gameLevels[gameLevels.Count - 1];
 
         ChangeGameLevelImage();
     }

@@ -390,9 +390,7 @@ public class LocalizationManager{
 			var entryName = entry.Key;
 			if(entryName.Contains("Localizations_"))
 			{
-				var langTable = new List<object>();
-				langTable = entry.Value;
-				m_languageTables.Add(langTable);
+				m_languageTables.Add(entry.Value);
 				
 				// Removes the 14-character "Localizations_" prefix, e.g. "Localizations_fr" gives
 				// "fr".

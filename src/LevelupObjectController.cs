@@ -388,7 +388,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
             }
         }
 
-        SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+        SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
     }
     
     public void ResetData()
@@ -474,7 +474,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
 	void Awake()
     {
         ClickerGameController gameController = ClickerGameController.Instance;
-        gameController.onChangePurchaseMultiplier += SetCostBasedOnBuyMulitplier;
+        gameController.onChangePurchaseMultiplier += SetCostBasedOnBuyMultiplier;
 
         AdBoostManager.Instance.onMultiplierChanged += UpdateDisplayData;
         ShopManager.Instance.onMultiplierChanged += UpdateDisplayData;
@@ -619,7 +619,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
         LoadGameLevels();
         UpdateXPBar();
         _reloading = false;
-        SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+        SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
     }
     
     public double AmountEarned(double totalSeconds, bool includeRemainder)
@@ -769,14 +769,14 @@ public class LevelupObjectController : MonoBehaviour, IListItem
         {
             IsPurchased = true;
             CurrentCount = _currentCount + cgc.PurchaseMulitplier;
-            // Commits the price growth computed by SetCostBasedOnBuyMulitplier for this buy size.
+            // Commits the price growth computed by SetCostBasedOnBuyMultiplier for this buy size.
             // The cost must be recomputed afterwards, or CurrentPrice would still show the old
             // total.
             _currentBasePrice = _storedPrice;
             
             if (LevelUpObjectManager.Instance.unlockEffect == null)
             {
-                SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+                SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
                 UpdateGameLevel();
             }
             else
@@ -832,7 +832,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
                 _upgradeInProgress.Enqueue(new LevelUpData(oldCount, CurrentGameLevel, effect));
             }
             
-            SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+            SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
             UpdateGameLevel();
             AchievementManager.Instance.OnRoomStateChanged();
             cgc.SaveData();
@@ -915,7 +915,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
     /// 12.1 + 13.31 = 36.41, and _storedPrice ends at 13.31. When not yet purchased the first unit
     /// costs the base 10, so 10 + 11 + 12.1 = 33.1. With amount 0 or less the price is 0.
     /// </summary>
-    void SetCostBasedOnBuyMulitplier(int amount)
+    void SetCostBasedOnBuyMultiplier(int amount)
     {
         _storedPrice = _currentBasePrice;
         double currentPrice = 0;
@@ -985,7 +985,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
     {
         IsPurchased = true;
         CurrentCount = _currentCount + 1;
-        SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+        SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
     }
 
     void UpdateGameLevel()
@@ -1181,7 +1181,7 @@ public class LevelupObjectController : MonoBehaviour, IListItem
     
     public void OnUnlockEvent()
     {
-        SetCostBasedOnBuyMulitplier(ClickerGameController.Instance.PurchaseMulitplier);
+        SetCostBasedOnBuyMultiplier(ClickerGameController.Instance.PurchaseMulitplier);
         UpdateGameLevel();
         ShowBuyMoreOption();
     }

@@ -120,19 +120,19 @@ public sealed class InvestorManager : MonoBehaviour
 	
 	public void FromDictionary( Dictionary<string, object> data )
 	{
-		object obj = null;
-		if(data.TryGetValue("CurrentInvestorTotal", out obj))
-			CurrentInvestorTotal = JSONTools.ReadDouble(obj);
+		object value = null;
+		if(data.TryGetValue("CurrentInvestorTotal", out value))
+			CurrentInvestorTotal = JSONTools.ReadDouble(value);
 		
-		if(data.TryGetValue("LifeTimeInvestorsEarned", out obj))
-			LifeTimeInvestorsEarned = JSONTools.ReadDouble(obj);
+		if(data.TryGetValue("LifeTimeInvestorsEarned", out value))
+			LifeTimeInvestorsEarned = JSONTools.ReadDouble(value);
 
-		if(data.TryGetValue("InvestorsGainedOnRestart", out obj))
-			InvestorsGainedOnRestart = JSONTools.ReadDouble(obj);
+		if(data.TryGetValue("InvestorsGainedOnRestart", out value))
+			InvestorsGainedOnRestart = JSONTools.ReadDouble(value);
 		
-		if(data.TryGetValue ("InvestorUpgrades", out obj))
+		if(data.TryGetValue ("InvestorUpgrades", out value))
 		{
-			Dictionary<string, object> dict = obj as Dictionary<string, object>;
+			Dictionary<string, object> dict = value as Dictionary<string, object>;
 			// Each investment reads the entry saved under its own ObjectId.
 			object investmentInfo = null;
 			for(int i = 0; i < m_investments.Count; i++)

@@ -179,11 +179,11 @@ public class InvestorObjectController : MonoBehaviour, IListItem
 	
 	public void FromDictionary(Dictionary<string, object> data)
 	{
-		object obj = null;
+		object value = null;
 		
-		if(data.TryGetValue("IsPurchased", out obj))
+		if(data.TryGetValue("IsPurchased", out value))
 		{
-			Investor.IsPurchased = System.Convert.ToBoolean(obj);
+			Investor.IsPurchased = System.Convert.ToBoolean(value);
 			if(Investor.IsPurchased)
 			{
 				InvestorManager.Instance.InvestorUpgradePurchased(this, true);

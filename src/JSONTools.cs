@@ -97,7 +97,7 @@ public class JSONTools {
 	/// </summary>
 	public static string FormatJson(string str) {
 		// indentation level
-		int n = 0;
+		int indentLevel = 0;
 		
 		// are we in a quote string right now?
 		bool quote = false;
@@ -116,7 +116,7 @@ public class JSONTools {
 				if (!quote) 
 				{
 					sb.AppendLine();
-					System.Linq.Enumerable.Range(0, ++n).ForEach(item => sb.Append(INDENT_STRING));
+					System.Linq.Enumerable.Range(0, ++indentLevel).ForEach(item => sb.Append(INDENT_STRING));
 				}
 				break;
 			}
@@ -126,7 +126,7 @@ public class JSONTools {
 				if (!quote) 
 				{
 					sb.AppendLine();
-					System.Linq.Enumerable.Range(0, --n).ForEach(item => sb.Append(INDENT_STRING));
+					System.Linq.Enumerable.Range(0, --indentLevel).ForEach(item => sb.Append(INDENT_STRING));
 				}
 				sb.Append(c);
 				break;
@@ -149,7 +149,7 @@ public class JSONTools {
 				if (!quote) 
 				{
 					sb.AppendLine();
-					System.Linq.Enumerable.Range(0, n).ForEach(item => sb.Append(INDENT_STRING));
+					System.Linq.Enumerable.Range(0, indentLevel).ForEach(item => sb.Append(INDENT_STRING));
 				}
 				break;
 			}

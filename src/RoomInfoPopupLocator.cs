@@ -15,7 +15,7 @@ public class RoomInfoPopupLocator : MonoBehaviour
 	{
 		if (Popup == null)
 		{
-			GameObject gameobject = Instantiate(PopupTemplate) as GameObject;
+			GameObject gameobject = Instantiate(PopupTemplate);
 			gameobject.transform.SetParent(this.transform, false);
 
 			Popup = gameobject.GetComponent<RoomInfoPopup>();

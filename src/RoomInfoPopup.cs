@@ -15,24 +15,24 @@ public class RoomInfoPopup : MonoBehaviour
 
 		// Format strings take one number; N0 rounds, so 1.5x shows as "2x".
 		string speedDescription = localisation.GetLocalizedText("Force_Popup_Data", "Profit Speed {0:N0}x");
-		double speedMuliplier = levelUpManager.GetMultiplierForTypes(controller.ItemTopic, ClickerConstants.UpgradeType.Speed);
+		double speedMultiplier = levelUpManager.GetMultiplierForTypes(controller.ItemTopic, ClickerConstants.UpgradeType.Speed);
 
 
 		if (controller.CurrentGameLevel.level > 0)
 		{
 			// Doubles once per level: base 3 at level 2 gives 3 * 4 = 12x.
-			speedMuliplier *= Mathf.Pow(2, controller.CurrentGameLevel.level);
+			speedMultiplier *= Mathf.Pow(2, controller.CurrentGameLevel.level);
 		}
 
-		SpeedModifier.text = string.Format(speedDescription, speedMuliplier);
+		SpeedModifier.text = string.Format(speedDescription, speedMultiplier);
 
 		// Profit text key is per room, such as "Force_Popup_Output_Data_Room2".
 		string profitKeyDescription = string.Format("Force_Popup_Output_Data_Room{0}", controller.GetComponent<Room>().RoomIndex);
 		string profitDescription = localisation.GetLocalizedText(profitKeyDescription, "Room Output +{0:N0}%");
 
-		double profitMuliplier = levelUpManager.GetMultiplierForTypes(controller.ItemTopic, ClickerConstants.UpgradeType.Profit);
+		double profitMultiplier = levelUpManager.GetMultiplierForTypes(controller.ItemTopic, ClickerConstants.UpgradeType.Profit);
 
-		ProfitMultiplier.text = string.Format(profitDescription, profitMuliplier);
+		ProfitMultiplier.text = string.Format(profitDescription, profitMultiplier);
 	}
 
 	public void Hide()

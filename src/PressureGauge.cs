@@ -211,17 +211,17 @@ public class PressureGauge : MonoBehaviour
         }
         else
         {
-            AdBoostManager A = AdBoostManager.Instance;
+            AdBoostManager adManager = AdBoostManager.Instance;
 
             for(int i = 0; i < ZoneStyles.Length; ++i)
             {
-                ZoneStyle zone = ZoneStyles[i];
+                ZoneStyle style = ZoneStyles[i];
 
-                if(A.CurrentMultiplier == zone.Multiplier && zone.WheelType == CurrentWheelType)
+                if(adManager.CurrentMultiplier == style.Multiplier && style.WheelType == CurrentWheelType)
                 {
                     // D2 formatting pads the segment number to two digits to match the animator
                     // trigger names.
-                    string trigger = string.Format("segment{0:D2}", zone.Segment);
+                    string trigger = string.Format("segment{0:D2}", style.Segment);
                     Animator.SetTrigger(trigger);
                     break;
                 }
@@ -251,10 +251,10 @@ public class PressureGauge : MonoBehaviour
                 z.Glow.SetActive(true);
                 z.MultiplierText.color = ActiveMultiplierColour;
 
-                ZoneStyle zone = GetZoneStyle(z, CurrentWheelType);
-                if(zone != null)
+                ZoneStyle style = GetZoneStyle(z, CurrentWheelType);
+                if(style != null)
                 {
-                    string trigger = string.Format("segment{0:D2}", zone.Segment);
+                    string trigger = string.Format("segment{0:D2}", style.Segment);
                     Animator.SetTrigger(trigger);
                 }
 
@@ -377,8 +377,8 @@ public class PressureGauge : MonoBehaviour
 
             // GetZoneStyle returns null when no style matches, and the Segment access would then
             // throw.
-            ZoneStyle zone = GetZoneStyle(ChosenZone, CurrentWheelType);
-            string trigger = string.Format("segment{0:D2}", zone.Segment);
+            ZoneStyle style = GetZoneStyle(ChosenZone, CurrentWheelType);
+            string trigger = string.Format("segment{0:D2}", style.Segment);
             Animator.SetTrigger(trigger);
 
             SetGlowState(false);
@@ -389,7 +389,7 @@ public class PressureGauge : MonoBehaviour
             // Callbacks
             if(OnSegmentActivated != null)
             {
-                OnSegmentActivated(zone.Segment);
+                OnSegmentActivated(style.Segment);
             }
 
             // Enable last actions

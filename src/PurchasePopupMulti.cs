@@ -9,7 +9,7 @@ public class PurchasePopupMulti : PurchasePopups {
     public ParticleSystem multiExplosion;
     private bool _doLerpEnding = false;
 
-    private TweenScale _imageScale;
+    private TweenScale _titleScale;
 
     public override void BeginAnimation(double amount) {
         // The last call's timer would fade this one early.
@@ -24,7 +24,7 @@ public class PurchasePopupMulti : PurchasePopups {
             multiExplosion.Play();
         }
         ResetTitleScale();
-        ScaleMainImage();
+        ScaleTitle();
         StartCoroutine(EndingTimer());
     }
 
@@ -55,11 +55,11 @@ public class PurchasePopupMulti : PurchasePopups {
         }
     }
 
-    private void ScaleMainImage() {
+    private void ScaleTitle() {
         if (titleLabel != null) {
-            _imageScale = TweenScale.Begin(titleLabel.gameObject, 1f, new Vector3(.9f, .9f, .9f));
-            _imageScale.style = UITweener.Style.PingPong;
-            _imageScale.enabled = true;
+            _titleScale = TweenScale.Begin(titleLabel.gameObject, 1f, new Vector3(.9f, .9f, .9f));
+            _titleScale.style = UITweener.Style.PingPong;
+            _titleScale.enabled = true;
         }
     }
 
@@ -74,8 +74,8 @@ public class PurchasePopupMulti : PurchasePopups {
     /// </summary>
     void OnDisable() {
         StopAllCoroutines();
-        if (_imageScale != null) {
-            _imageScale.enabled = false;
+        if (_titleScale != null) {
+            _titleScale.enabled = false;
         }
         ShowPopup(false);
     }

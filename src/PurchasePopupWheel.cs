@@ -7,7 +7,7 @@ using System.Collections;
 public class PurchasePopupWheel : PurchasePopups {    
     private bool _doLerpEnding = false;
 
-    private TweenScale _imageScale;
+    private TweenScale _titleScale;
 
     public override void BeginAnimation(double amount) {
         // The last call's timer would fade this one early.
@@ -16,7 +16,7 @@ public class PurchasePopupWheel : PurchasePopups {
         ResetPanel();
         ShowPopup(true);
         ResetTitleScale();
-        ScaleMainImage();
+        ScaleTitle();
         StartCoroutine(EndingTimer());
     }
 
@@ -44,11 +44,11 @@ public class PurchasePopupWheel : PurchasePopups {
         }
     }
 
-    private void ScaleMainImage() {
+    private void ScaleTitle() {
         if (titleLabel != null) {
-            _imageScale = TweenScale.Begin(titleLabel.gameObject, 1f, new Vector3(.9f, .9f, .9f));
-            _imageScale.style = UITweener.Style.PingPong;            
-            _imageScale.enabled = true;
+            _titleScale = TweenScale.Begin(titleLabel.gameObject, 1f, new Vector3(.9f, .9f, .9f));
+            _titleScale.style = UITweener.Style.PingPong;            
+            _titleScale.enabled = true;
         }    
     }
 
@@ -63,8 +63,8 @@ public class PurchasePopupWheel : PurchasePopups {
     /// </summary>
     void OnDisable() {
         StopAllCoroutines();
-        if (_imageScale != null) {
-            _imageScale.enabled = false;
+        if (_titleScale != null) {
+            _titleScale.enabled = false;
         }
         ShowPopup(false);
     }

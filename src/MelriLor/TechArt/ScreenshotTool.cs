@@ -23,13 +23,13 @@ namespace MelriLor.TechArt
         /// <summary>
         /// The flag is passed straight to SetActive, so false hides the objects.
         /// </summary>
-        private void ShowObjects(GameObject[] gameObjects, bool hide)
+        private void ShowObjects(GameObject[] gameObjects, bool show)
         {
             if (gameObjects != null)
             {
                 foreach (GameObject gameObject in gameObjects)
                 {
-                    gameObject.SetActive(hide);
+                    gameObject.SetActive(show);
                 }
             }
         }

@@ -60,9 +60,7 @@ namespace MelriLor.TechArt
             }
 
             // Time down to ten-thousandths of a second keeps rapid captures from sharing a name.
-            string fileName = Path.Combine(ScreenshotDir, @"screenshot_" + DateTime.Now.ToString("yyyyMMdd_HHmmssffff") + ".png");
-
-            return fileName;
+            return Path.Combine(ScreenshotDir, @"screenshot_" + DateTime.Now.ToString("yyyyMMdd_HHmmssffff") + ".png");
         }
     }
 }

@@ -99,9 +99,9 @@ public class TouchableRaycaster : GraphicRaycaster
                 }
                 else
                 {
-                    Vector3 cameraFoward = eventCamera.transform.rotation * Vector3.forward;
+                    Vector3 cameraForward = eventCamera.transform.rotation * Vector3.forward;
                     Vector3 dir = go.transform.rotation * Vector3.forward;
-                    appendGraphic = Vector3.Dot(cameraFoward, dir) > 0;
+                    appendGraphic = Vector3.Dot(cameraForward, dir) > 0;
                 }
             }
 

@@ -263,17 +263,17 @@ public class TutorialManager : MonoBehaviour
     public void OnTutorialStopped()
     {
         // Cleared before the callbacks so a new tutorial can start from OnTutorialEnded.
-        Tutorial t = CurrentTutorial;
+        Tutorial stoppedTutorial = CurrentTutorial;
         CurrentTutorial = null;
         ClickerGameController.Instance.SaveData();
         // Assumes a tutorial was current; a null CurrentTutorial throws here.
-        if (t.Type == Tutorial.TutorialType.EnableNotifications)
+        if (stoppedTutorial.Type == Tutorial.TutorialType.EnableNotifications)
         {
             Singleton<TIRPCubedManager>.Instance.RegisterForPushNotifications();
         }
         if (OnTutorialEnded != null)
         {
-            OnTutorialEnded(t);
+            OnTutorialEnded(stoppedTutorial);
         }
     }
 

@@ -69,12 +69,12 @@ namespace Achievements
         //
         public void FromDictionary(Dictionary<string, object> data)
         {
-            object temp = null;
+            object value = null;
 
-            if (data.TryGetValue("NumCreaturesSquashed", out temp))
+            if (data.TryGetValue("NumCreaturesSquashed", out value))
             {
                 // Only the squash count is saved; completion flags are not part of this data.
-                NumCreaturesSquashed = JSONTools.ReadInt(temp);
+                NumCreaturesSquashed = JSONTools.ReadInt(value);
             }
         }
 

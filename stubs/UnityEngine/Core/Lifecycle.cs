@@ -41,11 +41,11 @@ namespace UnityEngine
                     return;
                 goActive = go.activeInHierarchy;
             }
-            bool should = goActive && (!(c is Behaviour b) || b.m_Enabled);
-            if (should == c.m_EnabledState)
+            bool activeAndEnabled = goActive && (!(c is Behaviour b) || b.m_Enabled);
+            if (activeAndEnabled == c.m_EnabledState)
                 return;
-            c.m_EnabledState = should;
-            Messages.Send(c, should ? "OnEnable" : "OnDisable");
+            c.m_EnabledState = activeAndEnabled;
+            Messages.Send(c, activeAndEnabled ? "OnEnable" : "OnDisable");
         }
 
         internal static void BuildScene(Action build)

@@ -20,25 +20,25 @@ public class DebugAnalyticsToolsTests
         using (var game = new GameSession())
         {
             game.PlayIntro();
-            var cash = ClickerGameController.Instance;
+            var controller = ClickerGameController.Instance;
             game.Run("send Debug OpenPopup", "wait 1",
                 "send AddCoinsButton OnPointerClick", "send AddCoinsButton OnPointerClick",
                 "send AddGoldButton OnPointerClick", "send AddMutantsButton OnPointerClick");
             // The sliders start at 1 x 10^3.
-            Assert.Equal(2004, cash.CurrentCashTotal);
-            Assert.Equal(1000, cash.CurrentGoldTotal);
+            Assert.Equal(2004, controller.CurrentCashTotal);
+            Assert.Equal(1000, controller.CurrentGoldTotal);
             Assert.Equal(1000, InvestorManager.Instance.CurrentInvestorTotal);
 
             game.Run("send ResetProfileButton OnPointerClick");
             Assert.Contains("ConfirmButton", game.Run("show ResetConfirm"));
             game.Run("send CancelButton OnPointerClick");
             Assert.Contains("ResetConfirm (inactive)", game.Run("show ResetConfirm"));
-            Assert.Equal(2004, cash.CurrentCashTotal);
+            Assert.Equal(2004, controller.CurrentCashTotal);
             Assert.Equal(1000, InvestorManager.Instance.CurrentInvestorTotal);
 
             game.Run("send ResetProfileButton OnPointerClick", "send ConfirmButton OnPointerClick", "wait 1");
-            Assert.Equal(4, cash.CurrentCashTotal);
-            Assert.Equal(0, cash.CurrentGoldTotal);
+            Assert.Equal(4, controller.CurrentCashTotal);
+            Assert.Equal(0, controller.CurrentGoldTotal);
             Assert.Equal(0, InvestorManager.Instance.CurrentInvestorTotal);
             Assert.Contains("GoldLabel \"0\"", game.Run("show Gold"));
         }

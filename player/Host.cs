@@ -78,7 +78,7 @@ namespace Player
         static ConnectionConfig Config(string name)
         {
             object config = typeof(ScriptableObject).IsAssignableFrom(typeof(ConnectionConfig))
-                ? (object)ScriptableObject.CreateInstance(typeof(ConnectionConfig))
+                ? ScriptableObject.CreateInstance(typeof(ConnectionConfig))
                 : Activator.CreateInstance(typeof(ConnectionConfig));
             if (config is UnityEngine.Object asset)
             {

@@ -12,7 +12,7 @@ namespace Player
         /// <summary>
         /// Game time the start may take before commands are read anyway.
         /// </summary>
-        const float StartTimeLimit = 60f;
+        public const float StartTimeLimit = 60f;
 
         public static int Main(string[] args)
         {

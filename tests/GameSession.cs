@@ -34,7 +34,7 @@ public sealed class GameSession : IDisposable
         EngineHost.Reset();
         ResetGameStatics();
         Host.Boot();
-        while (!Host.Ready && Time.realtimeSinceStartup < 60f)
+        while (!Host.Ready && Time.realtimeSinceStartup < Program.StartTimeLimit)
         {
             EngineHost.RunFrame();
         }
